@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds no behaviour when attached.
+/// </summary>
+public class FlyController : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FontReplacer {
+    /// <summary>
+	/// Object or component that will ignore the font replacement process
+	/// </summary>
+    public class FontReplacementIgnore : MonoBehaviour {
+    }
+}

@@ -1,0 +1,10 @@
+namespace MIVEFEN.Rater.Implementation
+{
+    public class RaterThanksBack : SystemBack
+    {
+        protected override void OnEscapeClicked()
+        {
+            RaterManager.Instance.HideThanksWindow();
+        }
+    }
+}

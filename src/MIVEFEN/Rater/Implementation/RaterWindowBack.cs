@@ -1,0 +1,10 @@
+namespace MIVEFEN.Rater.Implementation
+{
+    public  class RaterWindowBack : SystemBack
+    {
+        protected override void OnEscapeClicked()
+        {
+            RaterManager.Instance.RateLater();
+        }
+    }
+}

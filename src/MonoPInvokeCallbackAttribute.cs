@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// Carries no data; the type argument is accepted and discarded.
+/// </summary>
+public sealed class MonoPInvokeCallbackAttribute : Attribute
+{
+	public MonoPInvokeCallbackAttribute (Type type)
+	{
+	}
+}
