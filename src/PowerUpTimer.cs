@@ -15,9 +15,9 @@ public class PowerUpTimer : MonoBehaviour
         
     private void OnEnable()
     {
-        // The selected pilot indexes both the upgrade list and the cooldown boost table, so it
-        // must be between 0 and 4.
-        int pilotPurchased = int.Parse(DatabaseManager.Instance.playerDataDictionary["SelectedPilot"] as string);
+        // SelectedPilot is saved 1-based; less one it indexes both the upgrade list and the
+        // cooldown boost table, so it must be between 0 and 4.
+        int pilotPurchased = int.Parse(DatabaseManager.Instance.playerDataDictionary["SelectedPilot"] as string) - 1;
         IList pilotUpgrades = (IList)DatabaseManager.Instance.playerDataDictionary["PilotUpgrades"];        
         int[] pilotUpgradeNos = new int[5];
         for (int i = 0; i < 5; i++)

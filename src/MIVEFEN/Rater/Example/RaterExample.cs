@@ -1,4 +1,5 @@
 using MIVEFEN.Rater.Standard;
+using MIVEFEN.Rater.Implementation;
 using UnityEngine;
 
 namespace MIVEFEN.Rater.Example

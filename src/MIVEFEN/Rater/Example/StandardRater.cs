@@ -1,5 +1,6 @@
 using MIVEFEN.Rater.Controller;
 using MIVEFEN.Rater.Standard;
+using MIVEFEN.Rater.Implementation;
 using UnityEngine;
 
 namespace MIVEFEN.Rater.Example

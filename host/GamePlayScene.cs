@@ -1,0 +1,372 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneBuilder;
+
+/// <summary>
+/// The play scene: the player, the camera with the screen's edges, the pools and level runner on
+/// GameController, the scrolling World and BGSetUp, and GameUIController with its HUD and panels.
+/// The camera looks at x -3..3, y -5..5; enemies come from y 7 and the player starts at y -3.
+/// </summary>
+public static partial class Scenes
+{
+    static void GamePlay()
+    {
+        Persistent();
+        // Its tables stay filled from the Menu; a copy here lets the scene start on its own.
+        Add<BalanceChanger>(Root("BalanceChanger"));
+        Add<MusicController>(Root("MusicController"));
+        var explosion = Prefab("Explosion");
+        Add<ExplosionDestroy>(explosion);
+        foreach (string name in new[] { "Explosion", "LaserGreenHit", "explosion", "explosionPrefab" })
+        {
+            Given[name] = explosion;
+        }
+
+        var ship = Root("PlayerShip");
+        ship.tag = "Player";
+        ship.transform.position = new Vector3(0f, -3f, 0f);
+        Trigger(ship, 1f, 1f);
+        Add<Rigidbody2D>(ship);
+        var player = Add<PlayerController>(ship);
+        player.bulletSpawns = new ShootSpawnPositions { positions = new[] { Child("bulletSpawn", ship).transform } };
+        player.missileSpawns = new ShootSpawnPositions { positions = Array.ConvertAll(Many("missileSpawn", ship, 2), g => g.transform) };
+        player.missileSpawns.positions[0].localPosition = new Vector3(-0.5f, 0f, 0f);
+        player.missileSpawns.positions[1].localPosition = new Vector3(0.5f, 0f, 0f);
+        player.playerTouchObject = Child("playerTouchObject", ship, false);
+        player.smoke = Child("smoke", ship, false);
+        player.bigSmoke = Child("bigSmoke", ship, false);
+        player.targetGun = Child<TargetGun>("TargetGun", ship, false).gameObject;
+        var manager = Add<PlayerManager>(ship);
+        manager.shield = Child("shield", ship, false);
+        manager.squadron = Child("squadron", ship, false);
+        Add<DiveBomb>(manager.squadron);
+        Trigger(manager.squadron, 6f, 10f);
+
+        // The edges move with the camera; its Rigidbody2D lets them meet objects that have none.
+        var camera = Root("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        Add<Camera>(camera);
+        Add<Rigidbody2D>(camera);
+        Add<FollowCamera>(camera).speed = 0.5f;
+        Add<PlayerBulletLimit>(Trigger(Child("BulletLimit", camera), 8f, 14f));
+        Trigger(Child("DestroyByBoundary", camera), 8f, 1f).transform.localPosition = new Vector3(0f, 5f, 0f);
+        Add<ReturnBulletBack>(Trigger(Child("ReturnBullets", camera), 10f, 1f)).transform.localPosition = new Vector3(0f, -7f, 0f);
+        var restart = Trigger(Child("RestartWorld", camera), 10f, 1f);
+        restart.tag = "RestartWorld";
+        restart.transform.localPosition = new Vector3(0f, -25f, 0f);
+
+        var controller = Root("GameController");
+        var bullets = Add<BulletPoolManager>(controller);
+        bullets.AllBulletHolder = Child("AllBulletHolder", controller).transform;
+        bullets.playerBulletPrefab = Bullet("PlayerBullet", "PlayerLaser", 12f);
+        bullets.playerLongBulletPrefab = Bullet("PlayerLongBullet", "PlayerLaser", 12f);
+        bullets.playerMissilePrefab = Bullet("PlayerMissile", "PlayerMissile", 8f);
+        bullets.playerTargetMissilePrefab = Bullet("PlayerTargetMissile", "PlayerTargetMissile", 8f);
+        bullets.enemyBulletPrefab = Bullet("EnemyBullet", "EnemyBullet", -5f);
+        bullets.missileTyp1Prefab = Bullet("MissileType1", "MissileType1", -4f);
+        bullets.missileTyp2Prefab = Bullet("MissileType2", "MissileType2", -4f);
+        bullets.missileTyp3Prefab = Bullet("MissileType3", "MissileType3", -4f);
+        bullets.circleBulletType1Prefab = Bullet("CircleBulletType1", "CircleBulletType1", -4f);
+        bullets.circleBulletType2Prefab = Bullet("CircleBulletType2", "CircleBulletType2", -4f);
+        bullets.circleBulletPrefab = Bullet("CircleBullet", "EnemyBullet", -4f);
+
+        var pool = Add<GameObjectPooling>(controller);
+        pool.enemyType1.enemyType1Prefab = EnemyPlane("Enemy1");
+        pool.enemyType2.enemyType2Prefab = EnemyPlane("Enemy2");
+        pool.enemyType3.enemyType3Prefab = EnemyPlane("Enemy3");
+        pool.enemyType4.enemyType4Prefab = EnemyPlane("Enemy4");
+        pool.spawnPoints = Array.ConvertAll(Many("spawnPoint", controller, 3), g => g.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            pool.spawnPoints[i].position = new Vector3(2f * i - 2f, 7f, 0f);
+        }
+        pool.planeSkinPool = new Sprite[2];
+        pool.medalPrefab = Prefab("Medal", "Medal");
+        Trigger(pool.medalPrefab, 0.5f, 0.5f);
+        Add<PowerUpMovement>(pool.medalPrefab).movementToPlayerEnabled = true;
+        pool.resourcePrefab = Prefab("ResourceBox");
+        Add<SpriteRenderer>(pool.resourcePrefab);
+        Add<PowerUpMovement>(pool.resourcePrefab).movementToPlayerEnabled = true;
+        var box = Add<ResourceBox>(pool.resourcePrefab);
+        box.resources = new List<GameObject>();
+        foreach (string kind in new[] { "Oil", "Food", "Water" })
+        {
+            var resource = Trigger(Child(kind, pool.resourcePrefab, false), 0.5f, 0.5f);
+            resource.tag = kind;
+            box.resources.Add(resource);
+        }
+        pool.targetPrefab = Target();
+        pool.groundEnemyPrefabs.Add(AntiAircraftGun());
+        pool.boss = Boss(controller);
+        var spline = Child<BezierSpline>("Spline", controller);
+        spline.points = new[] { new Vector3(-3f, 7f), new Vector3(-3f, 2f), new Vector3(3f, 0f), new Vector3(3f, -8f) };
+        var flight = Child<FlightPathPlacer>("FlightPath", controller, false);
+        flight.noOfPlanes = 3;
+        flight.planeGap = 0.5f;
+        flight.planeHolder = flight.transform;
+        flight.plane = new List<GameObject> { EnemyPlane("PatternEnemy") };
+        var walker = Add<SplineWalker>(flight.plane[0]);
+        walker.spline = spline;
+        walker.duration = 6f;
+        walker.mode = SplineWalkerMode.Once;
+        pool.patterns.Add(flight.gameObject);
+
+        var power = Add<PowerUpManager>(controller);
+        power.alarmSounds = Many<AudioSource>("alarm", controller, 3, false);
+        var b17 = Root("B-17", false);
+        b17.tag = "B-17";
+        Trigger(b17, 2f, 2f);
+        Add<Rigidbody2D>(b17);
+        var bomber = Add<B17>(b17);
+        bomber.speed = 3f;
+        bomber.spwanPoint = Child("B17Spawn", camera).transform;
+        bomber.spwanPoint.localPosition = new Vector3(0f, -7f, 10f);
+        bomber.GunParent = Child("GunParent", b17);
+        bomber.gunsB17 = new List<GunTurret>(Many<GunTurret>("Gun", bomber.GunParent, 2));
+        foreach (var gun in bomber.gunsB17)
+        {
+            gun.rateOfFire = 0.3f;
+        }
+        power.bSeventeen = b17;
+
+        var world = Root("World");
+        Add<MoveWorld>(world).speed = 1f;
+        Add<BGSetUpData>(Root("BGSetUp"));
+        var top = Child("TopSpawn", world).transform;
+        top.localPosition = new Vector3(0f, 40f, 0f);
+        for (int i = 0; i < 2; i++)
+        {
+            var tile = Trigger(Child("Ground" + i, world), 10f, 20f);
+            tile.transform.localPosition = new Vector3(0f, 20f * i, 0f);
+            var scroll = Add<BagroundScroll>(tile);
+            scroll.sequenceNo = i + 1;
+            scroll.topBgSpwanPostion = top;
+            scroll.worldChildGamObject = Child("Holder", tile);
+            var placer = Add<GroundPlacer>(scroll.worldChildGamObject);
+            placer.enabled = false;
+            placer.spots = new List<Transform>(Array.ConvertAll(Many("spot", tile, 3), g => g.transform));
+            for (int j = 0; j < 3; j++)
+            {
+                placer.spots[j].localPosition = new Vector3(2f * j - 2f, 5f * j - 5f, 0f);
+            }
+            if (i == 0)
+            {
+                Add<EnableGroundOnce>(tile).gp = placer;
+            }
+        }
+
+        GameUI(player, bomber);
+        Finish();
+    }
+
+    static void GameUI(PlayerController player, B17 bomber)
+    {
+        var ui = Root("GameUI");
+        var raycaster = Add<GraphicRaycaster>(ui);
+        var game = Add<GameUIController>(ui);
+        game.raycaster = raycaster;
+        var hud = Child("HUD", ui);
+        Under(game, hud, "scoreText", "medalCountText", "oilResourceBar", "foodResourceBar", "waterResourceBar", "distanceIndicator",
+              "divebombBTN", "agmBTN", "b17BTN", "bSeventeenText", "agmText", "diveBombText", "moneyTextFade", "scoreTextFade",
+              "targetCounterValue", "pilotImage", "bossImage", "warningStrip", "abilityActivationText", "TargetMissedText");
+        game.TargetMissedText.SetActive(false);
+        bomber.bSvntnActiveButton = game.b17BTN;
+        game.diveBombTimer = Timer("diveBombTimer", hud, game.divebombBTN);
+        game.agmTimer = Timer("agmTimer", hud, game.agmBTN);
+        game.b17Timer = Timer("b17Timer", hud, game.b17BTN);
+        Set(game, "moneyIcon", Child<Image>("moneyIcon", hud).gameObject);
+        game.levelNoStrip = Child<Text>("levelNoStrip", Child("LevelStrip", hud, false));
+        game.TargetUIs = new List<GameObject>(Many("TargetUI", hud, 3, false));
+        game.PilotSprites = new PilotSpritesHandler[5];
+        for (int i = 0; i < 5; i++)
+        {
+            game.PilotSprites[i] = new PilotSpritesHandler { pilotSprites = new Sprite[4] };
+        }
+        game.BossSprites = new List<Sprite>(new Sprite[4]);
+        player.healthSlider = Child<Slider>("healthSlider", hud);
+        Child<GamePlayUIPlacement>("GamePlayUIPlacement", hud);
+        Add<UIGamePlay>(ui).pausePanel = game.pausePanel = Child("PauseMenu", ui, false).transform;
+
+        var pause = Add<PauseMenu>(game.pausePanel.gameObject);
+        pause.settingPanel = Child("settingPanel", pause.gameObject, false);
+        Under(game, pause.gameObject, "levelText", "locationText");
+        game.LevelDescription = new List<GameObject>(Many("LevelDescription", pause.gameObject, 5, false));
+
+        game.winPanel = Child("WinPanel", ui, false);
+        var win = Add<WinPanel>(game.winPanel);
+        Under(game, game.winPanel, "WinPanelscoreText", "WinPanelhighScoreText", "WinPanelenemyCountText", "WinPanelmedalCountText", "LineToCrossMedalsWin", "newHighScore");
+        game.x2MedalsTextWon = Child<Text>("x2MedalsTextWon", game.winPanel).gameObject;
+        game.BossRewardNumber = Child<Text>("BossRewardNumber", game.winPanel).gameObject;
+        game.gameOverPanel = Child("GameOverPanel", ui, false);
+        Under(game, game.gameOverPanel, "GameOverReasonText", "GameOverPanelScoreText", "GameOverPanelHighScoreText", "GameOverPanelEnemyCountText", "GameOverPanelMedalCountText", "LineToCrossMedalsLose");
+        game.x2MedalsTextLost = Child<Text>("x2MedalsTextLost", game.gameOverPanel).gameObject;
+        game.ObjectsToDisableAfterVideoAd = new[] { Child<Button>("DoubleMedalsWin", game.winPanel).gameObject, Child<Button>("DoubleMedalsLose", game.gameOverPanel).gameObject };
+
+        game.topBar = win.fullDogtag = Child<TopPanel>("TopPanel", ui, false);
+        game.popups = Child<PopupPanel>("PopupPanel", ui, false);
+        game.reviveAndPlayPanel = Child("ReviveNPlay", ui, false);
+        var revive = Add<ReviveNPlay>(game.reviveAndPlayPanel);
+        revive.gameOverPanel = game.gameOverPanel;
+        revive.topBar = game.topBar;
+        revive.reviveAndPlayPanel = game.reviveAndPlayPanel;
+        revive.raycaster = raycaster;
+        revive.progressHelthBar = player.healthSlider;
+        Add<Button>(Child<WatchAdCounter>("WatchAdCounter", game.reviveAndPlayPanel).gameObject);
+
+        game.loadingPanel = pause.LoadingProgressPanel = Child("LoadingPanel", ui, false);
+        Loading(game.loadingPanel);
+        var tutorial = Child<GameTutorial>("GameTutorial", ui, false);
+        tutorial.panelPlayer = Child("panelPlayer", tutorial.gameObject);
+        tutorial.panelPowerUp = Child("panelPowerUp", tutorial.gameObject, false);
+        tutorial.panelResources = Child("panelResources", tutorial.gameObject, false);
+        game.tutorialPanle = tutorial.gameObject;
+        var background = Child<BackgroundPause>("BackgroundPause", ui);
+        background.GameTutorialController = tutorial;
+        background.BombingTutorialFirst = Child<BombingIndicator>("BombingTutorial", ui, false);
+        background.BombingTutorialSecond = Child<BombingIndicator>("BombingIndicator", ui, false);
+        game.bombingTutorilaPanel = background.BombingTutorialFirst.gameObject;
+        game.bombingIndicatorShowPanel = background.BombingTutorialSecond.gameObject;
+    }
+
+    /// <summary>
+    /// A trigger box on the object, size w x h.
+    /// </summary>
+    static GameObject Trigger(GameObject go, float w, float h)
+    {
+        var box = Add<BoxCollider2D>(go);
+        box.isTrigger = true;
+        box.size = new Vector2(w, h);
+        return go;
+    }
+
+    static PowerUpTimer Timer(string name, GameObject parent, Button button)
+    {
+        var timer = Child<PowerUpTimer>(name, parent, false);
+        timer.enableBTN = button;
+        timer.coolDownSpeed = 0.01f;
+        return timer;
+    }
+
+    /// <summary>
+    /// A pooled shot that flies along its up at speed (negative: down).
+    /// </summary>
+    static GameObject Bullet(string name, string tag, float speed)
+    {
+        var bullet = Prefab(name, tag);
+        Trigger(bullet, 0.2f, 0.4f);
+        Add<Rigidbody2D>(bullet);
+        Add<BulletController>(bullet).speed = speed;
+        return bullet;
+    }
+
+    /// <summary>
+    /// An enemy plane that flies down and shoots at the player when above it.
+    /// </summary>
+    static GameObject EnemyPlane(string name)
+    {
+        var plane = Prefab(name, "Enemy");
+        Trigger(plane, 1f, 1f);
+        Add<Rigidbody2D>(plane);
+        Add<AudioSource>(plane);
+        var enemy = Add<Enemy>(plane);
+        enemy.myCollider = plane.GetComponent<BoxCollider2D>();
+        enemy.health = 2;
+        enemy.ScoreValue = 100;
+        enemy.speed = 2f;
+        enemy.feedbackDisplayDuration = 0.5f;
+        enemy.canShoot = true;
+        enemy.shootingType = EnemyBase.ShootingType.EnemyBullet;
+        enemy.fireRate = 2f;
+        enemy.Glow = Child("Glow", plane, false);
+        enemy.shotSpawn = Child("shotSpawn", plane).transform;
+        enemy.shotSpawn.localPosition = Vector3.down;
+        enemy.myFeedbackText = Child<Text>("feedback", plane);
+        enemy.myFeedbackText.enabled = false;
+        return plane;
+    }
+
+    static GameObject AntiAircraftGun()
+    {
+        var prefab = Prefab("AntiAircraft", "GroundEnemy");
+        Trigger(prefab, 1f, 1f);
+        var gun = Add<AntiAircraft>(prefab);
+        gun.myCollider = prefab.GetComponent<BoxCollider2D>();
+        gun.baseImages = new Sprite[4];
+        gun.headImages = new Sprite[4];
+        gun.health = 3;
+        gun.scoreValue = 200;
+        gun.myGun = new[] { Turret("Gun", prefab, BulletPoolManager.BulletType.EnemyBullet) };
+        gun.feedbackText = Child<Text>("feedback", prefab);
+        gun.feedbackText.enabled = false;
+        return prefab;
+    }
+
+    static GunTurret Turret(string name, GameObject parent, BulletPoolManager.BulletType type)
+    {
+        var gun = Child<GunTurret>(name, parent);
+        gun.bulletType = type;
+        gun.rateOfFire = 1.5f;
+        gun.health = 3f;
+        return gun;
+    }
+
+    /// <summary>
+    /// A bombing target: shown once it reaches the top edge, bombed when the player flies over it
+    /// while its Target collider is on (TargetSet, an animation event in the game).
+    /// </summary>
+    static GameObject Target()
+    {
+        var prefab = Prefab("Target", "Target");
+        Trigger(prefab, 1f, 1f);
+        Add<AudioSource>(prefab);
+        var target = Add<TargetScript>(prefab);
+        target.targetCollider = prefab.GetComponent<BoxCollider2D>();
+        target.targetCollider.enabled = false;
+        target.targetSprites = new List<Sprite>(new Sprite[8]);
+        var post = Trigger(Child("BombingCheckPost", prefab), 1f, 1f);
+        post.GetComponent<BoxCollider2D>().enabled = false;
+        var check = Add<TargetCheckPost>(post);
+        check.checkPostParent = prefab;
+        check.checkPostCollider = post.GetComponent<BoxCollider2D>();
+        check.gun = target.gunShootBack = Turret("gunShootBack", prefab, BulletPoolManager.BulletType.EnemyBullet);
+        target.post = post.transform;
+        var enabler = Trigger(Child("TargetChildCollider", prefab), 1f, 1f);
+        target.targetChildCollider = enabler.GetComponent<BoxCollider2D>();
+        Add<TargetEnabler>(enabler).target = target;
+        return prefab;
+    }
+
+    /// <summary>
+    /// The boss (its turrets' grandparent must be named BOSS) and the gun patterns that
+    /// CSVManager.GetBossPattern loads by the level table's pattern_1..3 names.
+    /// </summary>
+    static GameObject Boss(GameObject parent)
+    {
+        var boss = Trigger(Child("BOSS", parent, false), 3f, 2f);
+        boss.tag = "Boss";
+        boss.transform.position = new Vector3(0f, 8f, 0f);
+        Add<Rigidbody2D>(boss);
+        var fighter = Add<BossFighter>(boss);
+        fighter.bossPosition = Child("BossPosition", parent).transform;
+        fighter.bossPosition.position = new Vector3(0f, 3f, 0f);
+        var types = new[] { BulletPoolManager.BulletType.EnemyBullet, BulletPoolManager.BulletType.MissileType2, BulletPoolManager.BulletType.CircleBulletType1 };
+        for (int i = 0; i < 3; i++)
+        {
+            var pattern = Prefab("Pattern" + (i + 1));
+            var settings = Add<BossPatternScriptableMaker>(pattern);
+            settings.bulletType = types[i];
+            settings.health = 10f;
+            foreach (var gun in Many<GunTurret>("Gun", pattern, 2))
+            {
+                gun.OverrideSettings = settings;
+                gun.rateOfFire = 1f;
+                gun.gunTrigger = true;
+            }
+            Resources.RegisterPrefab("Guns Patterns/" + pattern.name, pattern);
+        }
+        return boss;
+    }
+}
