@@ -137,6 +137,8 @@ public static partial class Scenes
         Add<BGSetUpData>(Root("BGSetUp"));
         var top = Child("TopSpawn", world).transform;
         top.localPosition = new Vector3(0f, 40f, 0f);
+        // BagroundScroll hides its holder in Start, so the ground that EnableGroundOnce places sits
+        // on a holder of its own.
         for (int i = 0; i < 2; i++)
         {
             var tile = Trigger(Child("Ground" + i, world), 10f, 20f);
@@ -145,18 +147,16 @@ public static partial class Scenes
             scroll.sequenceNo = i + 1;
             scroll.topBgSpwanPostion = top;
             scroll.worldChildGamObject = Child("Holder", tile);
-            var placer = Add<GroundPlacer>(scroll.worldChildGamObject);
-            placer.enabled = false;
-            placer.spots = new List<Transform>(Array.ConvertAll(Many("spot", tile, 3), g => g.transform));
-            for (int j = 0; j < 3; j++)
-            {
-                placer.spots[j].localPosition = new Vector3(2f * j - 2f, 5f * j - 5f, 0f);
-            }
-            if (i == 0)
-            {
-                Add<EnableGroundOnce>(tile).gp = placer;
-            }
+            Add<GroundPlacer>(scroll.worldChildGamObject).enabled = false;
         }
+        var ground = Add<GroundPlacer>(Child("GroundHolder", world));
+        ground.enabled = false;
+        ground.spots = new List<Transform>(Array.ConvertAll(Many("spot", world, 3), g => g.transform));
+        for (int j = 0; j < 3; j++)
+        {
+            ground.spots[j].localPosition = new Vector3(2f * j - 2f, 4f * j + 6f, 0f);
+        }
+        Add<EnableGroundOnce>(ground.gameObject).gp = ground;
 
         GameUI(player, bomber);
         Finish();
@@ -225,10 +225,11 @@ public static partial class Scenes
         game.tutorialPanle = tutorial.gameObject;
         var background = Child<BackgroundPause>("BackgroundPause", ui);
         background.GameTutorialController = tutorial;
-        background.BombingTutorialFirst = Child<BombingIndicator>("BombingTutorial", ui, false);
-        background.BombingTutorialSecond = Child<BombingIndicator>("BombingIndicator", ui, false);
-        game.bombingTutorilaPanel = background.BombingTutorialFirst.gameObject;
-        game.bombingIndicatorShowPanel = background.BombingTutorialSecond.gameObject;
+        // The prompt at the start ends with ShowLevelNo's unpause; the one a target raises needs 2.
+        background.BombingTutorialFirst = Child<BombingIndicator>("BombingIndicator", ui, false);
+        background.BombingTutorialSecond = Child<BombingIndicator>("BombingTutorial", ui, false);
+        game.bombingIndicatorShowPanel = background.BombingTutorialFirst.gameObject;
+        game.bombingTutorilaPanel = background.BombingTutorialSecond.gameObject;
     }
 
     /// <summary>

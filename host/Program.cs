@@ -11,6 +11,8 @@ using UnityEngine.UI;
 ///   call &lt;object&gt; &lt;method&gt; [argument]   SendMessage, as a tap on a button wired to that method
 ///   click &lt;object&gt;                      the listeners the scripts added to a button's onClick
 ///   key &lt;key&gt;                           a key down for one frame (e.g. key escape)
+///   touch &lt;x&gt; &lt;y&gt;                       a touch held for a second at that world point (the plane follows it)
+///   type &lt;object&gt; &lt;text&gt;               the text of an InputField
 ///   wait &lt;seconds&gt;                      runs frames
 ///   load &lt;scene&gt;                        loads a scene by name (e.g. DriveTool)
 ///   texts                               the active Text components, as "path: text"
@@ -76,10 +78,22 @@ public static class Program
             case "click":
                 Find(word[1]).GetComponent<Button>().onClick.Invoke();
                 return "clicked " + word[1];
+            case "type":
+                Find(word[1]).GetComponent<InputField>().text = word.Length > 2 ? string.Join(" ", word, 2, word.Length - 2) : "";
+                return "typed into " + word[1];
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true));
                 Engine.Step();
                 return "pressed " + word[1];
+            case "touch":
+                // The plane follows a held touch; world x y, held for a second.
+                var point = new Vector3(float.Parse(word[1], CultureInfo.InvariantCulture), float.Parse(word[2], CultureInfo.InvariantCulture), 0f);
+                for (int i = 0; i < 60; i++)
+                {
+                    Input.PressMouse(Camera.main.WorldToScreenPoint(point));
+                    Engine.Step();
+                }
+                return "touched " + word[1] + " " + word[2];
             case "wait":
                 Run(float.Parse(word[1]));
                 return "waited " + word[1];

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MIVEFEN.GoogleDriveAccess.UI;
 using MIVEFEN.Notifications.Implementation;
 using MIVEFEN.Other.Info;
 using MIVEFEN.Rater.Implementation;
@@ -20,7 +19,7 @@ public static partial class Scenes
         SceneManager.RegisterScene("SplashScreen", Splash);
         SceneManager.RegisterScene("Menu", Menu);
         SceneManager.RegisterScene("GamePlay", GamePlay);
-        SceneManager.RegisterScene("DriveTool", DriveTool);
+        SceneManager.RegisterScene("DriveTool", DriveToolScene.Build);
     }
 
     /// <summary>
@@ -58,7 +57,6 @@ public static partial class Scenes
         Loading(Root("LoadingProgressBar"));
         var policy = Add<PrivacyPolicy>(Root("PrivacyPolicy"));
         policy.paragraphPrefab = Prefab("Paragraph");
-        Add<RectTransform>(policy.paragraphPrefab);
         Add<Text>(policy.paragraphPrefab);
         policy.contentRect = Child<RectTransform>("Content", policy.gameObject, false);
         policy.scroll = Child<Scrollbar>("Scroll", policy.gameObject, false);
@@ -150,21 +148,6 @@ public static partial class Scenes
         Child<StartMission>("StartMission", debug).loadingLevelbar = loading.transform;
         Child<HUDFPS>("HUDFPS", debug);
         Child<EndGameController>("EndGameController", ui);
-        Finish();
-    }
-
-    /// <summary>
-    /// The Google Drive TSV tool's screen: authorisation, the file list and its rows.
-    /// </summary>
-    static void DriveTool()
-    {
-        var ui = Root("DriveTool");
-        Child<Control>("Control", ui);
-        var list = Child<TSVFileItemList>("TSVFileItemList", ui);
-        var item = Prefab("TSVFileItem");
-        list.listPrefab = Add<RectTransform>(item);
-        Add<TSVFileItem>(item);
-        Child<LoggerUI>("LoggerUI", ui);
         Finish();
     }
 }

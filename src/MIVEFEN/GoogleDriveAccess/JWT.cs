@@ -79,7 +79,8 @@ namespace MIVEFEN.GoogleDriveAccess
         RSACryptoServiceProvider GetKey(X509Certificate2 certificate)
         {
             // The private key is copied into a new provider through a CSP blob.
-            RSACryptoServiceProvider providerRsaKey = (RSACryptoServiceProvider)certificate.PrivateKey;
+            RSACryptoServiceProvider providerRsaKey = new RSACryptoServiceProvider();
+            providerRsaKey.ImportParameters(certificate.GetRSAPrivateKey().ExportParameters(true));
             byte[] privateKey = providerRsaKey.ExportCspBlob(true);
 
             RSACryptoServiceProvider providerKey = new RSACryptoServiceProvider();
