@@ -56,17 +56,6 @@ namespace UnityEngine
     {
     }
 
-    public struct RaycastHit2D
-    {
-        public Collider2D collider;
-        public Vector2 point;
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
-    }
-
     public static class Physics2D
     {
         struct Shape
@@ -115,26 +104,6 @@ namespace UnityEngine
                 Send(pair, Contains(before, pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
         }
 
-        /// The first collider hit by the ray; every object is on the Default layer (bit 0 of the mask).
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            var hit = new RaycastHit2D();
-            if ((layerMask & 1) == 0)
-                return hit;
-            Vector2 d = direction.normalized;
-            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-            {
-                float t = c.enabled ? Enter(ShapeOf(c), origin, d) : -1f;
-                if (t >= 0f && t <= distance)
-                {
-                    distance = t;
-                    hit.collider = c;
-                    hit.point = origin + d * t;
-                }
-            }
-            return hit;
-        }
-
         static Rigidbody2D BodyOf(Collider2D c)
         {
             for (Transform t = c.transform; t != null; t = t.parent)
@@ -180,33 +149,6 @@ namespace UnityEngine
         }
 
         /// How far along the ray (unit direction d) it enters the shape, 0 from inside, -1 if it misses.
-        static float Enter(Shape s, Vector2 origin, Vector2 d)
-        {
-            Vector2 m = origin - s.center;
-            if (s.radius >= 0f)
-            {
-                float b = m.x * d.x + m.y * d.y, c = m.x * m.x + m.y * m.y - s.radius * s.radius;
-                if (c <= 0f)
-                    return 0f;
-                return b > 0f || b * b < c ? -1f : -b - (float)Math.Sqrt(b * b - c);
-            }
-            float near = 0f, far = float.MaxValue;
-            for (int i = 0; i < 2; i++)
-            {
-                float o = i == 0 ? m.x : m.y, di = i == 0 ? d.x : d.y, h = i == 0 ? s.half.x : s.half.y;
-                if (Math.Abs(di) < 1e-6f)
-                {
-                    if (Math.Abs(o) > h)
-                        return -1f;
-                    continue;
-                }
-                float t1 = (-h - o) / di, t2 = (h - o) / di;
-                near = Math.Max(near, Math.Min(t1, t2));
-                far = Math.Min(far, Math.Max(t1, t2));
-            }
-            return near <= far ? near : -1f;
-        }
-
         static bool Contains(List<Collider2D[]> pairs, Collider2D[] pair)
         {
             return pairs.Exists(p => ReferenceEquals(p[0], pair[0]) && ReferenceEquals(p[1], pair[1])
