@@ -56,7 +56,8 @@ public static partial class Scenes
         Add<ReturnBulletBack>(Trigger(Child("ReturnBullets", camera), 10f, 1f)).transform.localPosition = new Vector3(0f, -7f, 0f);
         var restart = Trigger(Child("RestartWorld", camera), 10f, 1f);
         restart.tag = "RestartWorld";
-        restart.transform.localPosition = new Vector3(0f, -25f, 0f);
+        // Low enough that a target shown on a tile times out (TargetEnd) before the tile goes round.
+        restart.transform.localPosition = new Vector3(0f, -32f, 0f);
 
         var controller = Root("GameController");
         var bullets = Add<BulletPoolManager>(controller);
@@ -112,6 +113,8 @@ public static partial class Scenes
         walker.spline = spline;
         walker.duration = 6f;
         walker.mode = SplineWalkerMode.Once;
+        // CreateGap turns the copies on one by one.
+        flight.plane[0].SetActive(false);
         pool.patterns.Add(flight.gameObject);
 
         var power = Add<PowerUpManager>(controller);
@@ -135,10 +138,11 @@ public static partial class Scenes
         var world = Root("World");
         Add<MoveWorld>(world).speed = 1f;
         Add<BGSetUpData>(Root("BGSetUp"));
-        var top = Child("TopSpawn", world).transform;
-        top.localPosition = new Vector3(0f, 40f, 0f);
-        // BagroundScroll hides its holder in Start, so the ground that EnableGroundOnce places sits
-        // on a holder of its own.
+        // Fixed, as RestartWorld is: a tile that reaches RestartWorld goes two tiles up.
+        var top = Root("TopSpawn").transform;
+        top.position = new Vector3(0f, 18.5f, 0f);
+        // A tile hides its holder in Start and shows it again with its bgObj; then its placer, off
+        // until then, fills the empty holder. EnableGroundOnce fills the ground under the start.
         for (int i = 0; i < 2; i++)
         {
             var tile = Trigger(Child("Ground" + i, world), 10f, 20f);
@@ -147,7 +151,14 @@ public static partial class Scenes
             scroll.sequenceNo = i + 1;
             scroll.topBgSpwanPostion = top;
             scroll.worldChildGamObject = Child("Holder", tile);
-            Add<GroundPlacer>(scroll.worldChildGamObject).enabled = false;
+            scroll.bgObj = new List<GameObject> { scroll.worldChildGamObject };
+            var placer = Add<GroundPlacer>(scroll.worldChildGamObject);
+            placer.enabled = false;
+            placer.spots = new List<Transform>(Array.ConvertAll(Many("spot", tile, 3), g => g.transform));
+            for (int j = 0; j < 3; j++)
+            {
+                placer.spots[j].localPosition = new Vector3(2f * j - 2f, 9f - 3f * j, 0f);
+            }
         }
         var ground = Add<GroundPlacer>(Child("GroundHolder", world));
         ground.enabled = false;
@@ -173,6 +184,7 @@ public static partial class Scenes
               "divebombBTN", "agmBTN", "b17BTN", "bSeventeenText", "agmText", "diveBombText", "moneyTextFade", "scoreTextFade",
               "targetCounterValue", "pilotImage", "bossImage", "warningStrip", "abilityActivationText", "TargetMissedText");
         game.TargetMissedText.SetActive(false);
+        Child<Text>("Text", game.TargetMissedText).text = "Target missed!";
         bomber.bSvntnActiveButton = game.b17BTN;
         game.diveBombTimer = Timer("diveBombTimer", hud, game.divebombBTN);
         game.agmTimer = Timer("agmTimer", hud, game.agmBTN);
@@ -207,8 +219,10 @@ public static partial class Scenes
 
         game.topBar = win.fullDogtag = Child<TopPanel>("TopPanel", ui, false);
         game.popups = Child<PopupPanel>("PopupPanel", ui, false);
-        game.reviveAndPlayPanel = Child("ReviveNPlay", ui, false);
-        var revive = Add<ReviveNPlay>(game.reviveAndPlayPanel);
+        // ReviveNPlay hides the panel, then starts its immortality timer: it stays active beside it.
+        game.reviveAndPlayPanel = Child("ReviveAndPlayPanel", ui, false);
+        var revive = Child<ReviveNPlay>("ReviveNPlay", ui);
+        Under(revive, game.reviveAndPlayPanel, "reviveCostText");
         revive.gameOverPanel = game.gameOverPanel;
         revive.topBar = game.topBar;
         revive.reviveAndPlayPanel = game.reviveAndPlayPanel;
@@ -337,6 +351,7 @@ public static partial class Scenes
         var enabler = Trigger(Child("TargetChildCollider", prefab), 1f, 1f);
         target.targetChildCollider = enabler.GetComponent<BoxCollider2D>();
         Add<TargetEnabler>(enabler).target = target;
+        Add<GroundTargetIndicator>(prefab).arrow = Child<SpriteRenderer>("arrow", prefab, false).transform;
         return prefab;
     }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -12,14 +15,16 @@ using UnityEngine.UI;
 ///   click &lt;object&gt;                      the listeners the scripts added to a button's onClick
 ///   key &lt;key&gt;                           a key down for one frame (e.g. key escape)
 ///   touch &lt;x&gt; &lt;y&gt;                       a touch held for a second at that world point (the plane follows it)
-///   type &lt;object&gt; &lt;text&gt;               the text of an InputField
+///   type &lt;object&gt; &lt;text&gt;               the text of an InputField, or a Slider's value
 ///   wait &lt;seconds&gt;                      runs frames
 ///   load &lt;scene&gt;                        loads a scene by name (e.g. DriveTool)
 ///   texts                               the active Text components, as "path: text"
 ///   scene                               the active scene's name
+///   where &lt;object&gt;                      the active objects of that name and their positions
 ///   quit                                ends, as does the end of input
 /// Every line is followed by half a second of frames. Saved data goes to --data DIR, else to
-/// GAME_DATA, else to a folder under the user's local application data.
+/// GAME_DATA, else to a folder under the user's local application data. --online lets the store's
+/// connection check through (else "Connection failed!").
 /// </summary>
 public static class Program
 {
@@ -31,6 +36,10 @@ public static class Program
         string data = at >= 0 && at + 1 < args.Length ? args[at + 1] : Environment.GetEnvironmentVariable("GAME_DATA");
         Application.persistentDataPath = data ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameHost");
         Directory.CreateDirectory(Application.persistentDataPath);
+        if (Array.IndexOf(args, "--online") >= 0)
+        {
+            Online();
+        }
 
         Scenes.Register();
         SceneManager.LoadScene("SplashScreen");
@@ -79,6 +88,12 @@ public static class Program
                 Find(word[1]).GetComponent<Button>().onClick.Invoke();
                 return "clicked " + word[1];
             case "type":
+                var slider = Find(word[1]).GetComponent<Slider>();
+                if (slider)
+                {
+                    slider.value = float.Parse(word[2], CultureInfo.InvariantCulture);
+                    return "slid " + word[1] + " to " + slider.value;
+                }
                 Find(word[1]).GetComponent<InputField>().text = word.Length > 2 ? string.Join(" ", word, 2, word.Length - 2) : "";
                 return "typed into " + word[1];
             case "key":
@@ -111,9 +126,38 @@ public static class Program
                 return "ok";
             case "scene":
                 return SceneManager.GetActiveScene().name;
+            case "where":
+                foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                {
+                    if (t.name == word[1])
+                    {
+                        Console.WriteLine(SceneBuilder.Path(t.gameObject) + " " + t.position);
+                    }
+                }
+                return "ok";
             default:
                 return "unknown command: " + word[0];
         }
+    }
+
+    /// <summary>
+    /// The host the store's connection check asks (www.google.com) answers an empty page from a
+    /// server on 127.0.0.1; frames then take real time, as on a device, so the answer arrives.
+    /// </summary>
+    public static void Online()
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        var server = new HttpListener();
+        server.Prefixes.Add(url);
+        server.Start();
+        new Thread(() => { while (true) server.GetContext().Response.Close(); }) { IsBackground = true }.Start();
+        WWW.HostMap["www.google.com"] = url;
+        var clock = new GameObject("RealTimeFrames");
+        clock.AddComponent<RealTimeFrames>();
+        UnityEngine.Object.DontDestroyOnLoad(clock);
     }
 
     static GameObject Find(string name)

@@ -33,8 +33,10 @@ public static partial class Scenes
         var rater = Add<RaterManager>(Root("RaterManager"));
         rater.raterWindow = Child("RaterWindow", rater.gameObject, false);
         Add<RaterWindowBack>(rater.raterWindow);
+        Child<Text>("RaterText", rater.raterWindow).text = "Enjoying the game? Rate it!";
         rater.thanksWindow = Child("ThanksWindow", rater.gameObject, false);
         Add<RaterThanksBack>(rater.thanksWindow);
+        Child<Text>("ThanksText", rater.thanksWindow).text = "Thank you!";
     }
 
     /// <summary>
@@ -113,7 +115,8 @@ public static partial class Scenes
         pilot.planeImages = new List<Sprite>(new Sprite[4]);
 
         var store = Child("StorePanel", ui, false);
-        Add<StorePanelController>(store);
+        // The store's medal count is the top panel's, which every panel shows.
+        Add<StorePanelController>(store).medalText = menu.medalText;
         var tabs = Add<ButtonSwitch>(store);
         tabs.buttons = Many<Image>("tab", store, 3);
         tabs.selected = new Sprite[3];
@@ -122,7 +125,9 @@ public static partial class Scenes
 
         var chests = Child("ChestPanel", ui, false);
         var chest = Add<ChestPanel>(chests);
-        chest.chests = Many<Button>("chest", chests, 4);
+        // The chests are tappable only while the day's reward is ready.
+        menu.everyDayButton = Child("everyDayButton", chests);
+        chest.chests = Many<Button>("chest", menu.everyDayButton, 4);
         chest.chestImages = new Sprite[2];
         chest.stars = Many<ParticleSystem>("star", chests, 4);
         chest.mainMenuPanel = main;
@@ -145,9 +150,13 @@ public static partial class Scenes
         Child<AddGold>("AddGold", debug);
         Child<AddExp>("AddExp", debug);
         Child<SetDogtagValue>("SetDogtagValue", debug);
-        Child<StartMission>("StartMission", debug).loadingLevelbar = loading.transform;
+        var mission = Child<StartMission>("StartMission", debug);
+        mission.loadingLevelbar = loading.transform;
         Child<HUDFPS>("HUDFPS", debug);
         Child<EndGameController>("EndGameController", ui);
         Finish();
+        // The debug sliders run over the levels and dog-tag levels.
+        mission.levelUnlock.minValue = mission.dogtagLevel.minValue = 1;
+        mission.levelUnlock.maxValue = mission.dogtagLevel.maxValue = 40;
     }
 }

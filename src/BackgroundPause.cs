@@ -58,9 +58,10 @@ public class BackgroundPause : MonoBehaviour {
                         }
                     }
                 }
-                // On the win or game-over panel, back acts as pause-menu option 3.
+                // On the win or game-over panel, back acts as pause-menu option 3. The pause panel
+                // holds the menu; PauseMenu.Instance is unset until that panel has first been shown.
                 if(GameUIController.Instance.winPanel.activeSelf || GameUIController.Instance.gameOverPanel.activeSelf) {
-                    PauseMenu.Instance.PauseMenuSelection(3);
+                    GameUIController.Instance.pausePanel.GetComponent<PauseMenu>().PauseMenuSelection(3);
                 }
             }
             else {

@@ -48,7 +48,7 @@ public class GameObjectPooling : MonoBehaviour
     public EnemyType3 enemyType3 = new EnemyType3();
     public EnemyType4 enemyType4 = new EnemyType4();
     public Transform[] spawnPoints;
-    public float spawnDelay = 2f;
+    public float spawnDelay = 3f;
     public List<GameObject> patterns = new List<GameObject>();
     /// <summary>
     /// A pattern may start on every patternEvery-th spawn while none is flying.
@@ -92,6 +92,8 @@ public class GameObjectPooling : MonoBehaviour
     {
         Instance = this;
 
+        // Read again: a restart or replay from the pause menu changes SelectedLevel without it.
+        DatabaseManager.Instance.GetLevelDetails();
         IDictionary level = DatabaseManager.Instance.levelDetailDict;
         levelType = (LevelType)Enum.Parse(typeof(LevelType), (string)level["LevelType"] + "Level");
         enemyType1.Count = int.Parse((string)level["EnemyType1"]);

@@ -348,18 +348,20 @@ public class GameUIController : MonoBehaviour
         redGlowSounds.gameObject.SetActive(false);
     }
 
+    // Find sees only active objects, so the roots are kept to be turned back on.
+    GameObject world, bgSetUp, gameController;
     void EnableTweensWhilePaused()
     {
-        GameObject.Find("World").SetActive(false);
-        GameObject.Find("BGSetUp").SetActive(false);
-        GameObject.Find("GameController").SetActive(false);
+        (world = GameObject.Find("World")).SetActive(false);
+        (bgSetUp = GameObject.Find("BGSetUp")).SetActive(false);
+        (gameController = GameObject.Find("GameController")).SetActive(false);
         Time.timeScale = 1;
     }
     void DisableTweensWhilePaused()
     {
-        GameObject.Find("World").SetActive(true);
-        GameObject.Find("BGSetUp").SetActive(true);
-        GameObject.Find("GameController").SetActive(true);
+        world.SetActive(true);
+        bgSetUp.SetActive(true);
+        gameController.SetActive(true);
         Time.timeScale = 0;
     }
 

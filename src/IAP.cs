@@ -257,6 +257,8 @@ public class IAP : MonoBehaviour, IStoreListener {
         // Clears the pending flag so BuyButton accepts a new purchase.
         m_PurchaseInProgress = false;
 
+        // The store panel of the Menu loaded last (this object is kept across scenes).
+        storePanelController = storePanel.GetComponent<StorePanelController>();
         storePanelController.loadingPanel.SetActive(false);
     }
 }

@@ -116,6 +116,7 @@ public class PlayerController : MonoBehaviour
                 break;
             case "Medal":
                 GameUIController.Instance.medalCount += medalValue;
+                GameUIController.Instance.medalCountText.text = GameUIController.Instance.medalCount.ToString();
                 GameObjectPooling.Instance.ReturnObject(other.gameObject, GameObjectPooling.ObjectType.Medal);
                 break;
             case "Oil":
@@ -135,12 +136,14 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Locks the target, fires the target missiles and, a second later, counts the hit unless the
-    /// target timed out meanwhile (TargetEnd clears bombingTarget). TargetMissed then puts it away.
+    /// Locks the target (AnimationSet), fires the target missiles and, a second later, counts the
+    /// hit unless the target timed out meanwhile (TargetEnd clears bombingTarget). TargetMissed then
+    /// puts it away.
     /// </summary>
     IEnumerator Bomb(TargetScript target)
     {
         bombingTarget = target.transform;
+        target.AnimationSet();
         targetGun.SetActive(true);
         yield return Yielders.Get(1f);
         if (bombingTarget != target.transform)

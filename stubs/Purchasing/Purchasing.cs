@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
+// A test may hand IAP a receipt the store never issued.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
+
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }

@@ -12,7 +12,7 @@ namespace MIVEFEN.Rater.Standard
     /// </summary>
     public abstract class StandardRaterBase<T> : MonoBehaviour where T : StandardRaterBase<T>
     {
-        const string RatedKey = "apprater_rated";
+        const string ResultKey = "apprater_result";
         const string SkipsKey = "apprater_skips";
 
         protected static T instance;
@@ -38,7 +38,7 @@ namespace MIVEFEN.Rater.Standard
 
         /// <summary>
         /// Loads the local apprater_* values and starts the remote config download before the
-        /// conditions are set, since SetCondition needs their targets. A low or high answer counts as
+        /// conditions are set, since SetCondition needs their targets. Only a high answer counts as
         /// rated; "later" answers disable the rater once apprater_not_now_never_show is reached (0:
         /// never).
         /// </summary>
@@ -51,7 +51,7 @@ namespace MIVEFEN.Rater.Standard
             AppRaterController.SetCondition("apprater_cond_minimum_win_in_row", wonInARow);
             AppRaterController.SetRaterWindowReadinessGetter(canShowWindow);
             AppRaterController.SetRaterLaunchAction(showWindow);
-            AppRaterController.SetRaterHasRatedFunc(() => PlayerPrefs.GetInt(RatedKey, 0) == 1);
+            AppRaterController.SetRaterHasRatedFunc(() => PlayerPrefs.GetString(ResultKey) == RaterResult.High.ToString());
             AppRaterController.SetRaterHasSkippedTooMuchTimes(() => AppRaterController.maxSkipsToDisable > 0
                 && PlayerPrefs.GetInt(SkipsKey, 0) >= AppRaterController.maxSkipsToDisable);
         }
@@ -82,7 +82,6 @@ namespace MIVEFEN.Rater.Standard
 
         public void LowAction()
         {
-            PlayerPrefs.SetInt(RatedKey, 1);
             Answer(RaterResult.Low);
         }
 
@@ -91,13 +90,16 @@ namespace MIVEFEN.Rater.Standard
         /// </summary>
         public void HighAction()
         {
-            PlayerPrefs.SetInt(RatedKey, 1);
             Answer(RaterResult.High);
             Application.OpenURL(ParameterManager.Instance.Get("apprater_link"));
         }
 
+        /// <summary>
+        /// Keeps the last answer (Later, Low or High) under apprater_result.
+        /// </summary>
         void Answer(RaterResult result)
         {
+            PlayerPrefs.SetString(ResultKey, result.ToString());
             PlayerPrefs.Save();
             var analyticsEvent = AppRaterController.GetAnalyticsEventFor(result);
             if (analyticsEvent != null && analyticsAction != null)
