@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Sits on a ground tile's holder and, each time it is enabled (EnableGroundOnce for the first
-/// tile, BagroundScroll once the holder is empty again), sets pooled ground enemies on the spots,
-/// at the scale BGSetUpData gives. On a bombing level the first spot gets a target instead. What is
-/// placed stays a child of the holder, scrolling with the tile, until it goes back to the pool.
+/// Sits on a ground holder and, each time it is enabled (EnableGroundOnce for the ground under the
+/// start, BagroundScroll once a tile's holder is shown again empty), sets pooled ground enemies on
+/// the spots, at the scale BGSetUpData gives. On a bombing level the first spot gets a target
+/// instead. What is placed stays a child of the holder, scrolling with the tile, until it goes back
+/// to the pool.
 /// </summary>
 public class GroundPlacer : MonoBehaviour
 {
