@@ -12,36 +12,26 @@ namespace UnityEngine
 
         public static int FrameCount => Time.frameCount;
 
-        internal static bool InFrame { get; private set; }
-
         /// One frame: Start for new behaviours, physics, Update, due Invokes, coroutines, LateUpdate,
         /// WaitForEndOfFrame, then the queued Destroys and scene loads.
         public static void Step(float deltaTime = 1f / 60f)
         {
-            InFrame = true;
-            try
+            Time.Advance(deltaTime);
+            foreach (MonoBehaviour b in MonoBehaviour.all.ToArray())
             {
-                Time.Advance(deltaTime);
-                foreach (MonoBehaviour b in MonoBehaviour.all.ToArray())
-                {
-                    if (!b.isOn || b.started) continue;
-                    b.started = true;
-                    if (b.Call("Start") is System.Collections.IEnumerator routine) b.StartCoroutine(routine);
-                }
-                Physics2D.Simulate(Time.deltaTime);
-                Send("Update");
-                MonoBehaviour.RunInvokes();
-                Coroutine.Run(false);
-                Send("LateUpdate");
-                Coroutine.Run(true);
-                Object.Flush();
-                SceneManager.EndOfFrame();
-                Input.EndFrame();
+                if (!b.isOn || b.started) continue;
+                b.started = true;
+                if (b.Call("Start") is System.Collections.IEnumerator routine) b.StartCoroutine(routine);
             }
-            finally
-            {
-                InFrame = false;
-            }
+            Physics2D.Simulate(Time.deltaTime);
+            Send("Update");
+            MonoBehaviour.RunInvokes();
+            Coroutine.Run(false);
+            Send("LateUpdate");
+            Coroutine.Run(true);
+            Object.Flush();
+            SceneManager.EndOfFrame();
+            Input.EndFrame();
         }
 
         static void Send(string message)

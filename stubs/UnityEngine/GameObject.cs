@@ -138,8 +138,20 @@ namespace UnityEngine
         /// Calls the named method (public or not, with no or one parameter) on every MonoBehaviour of the object.
         public void SendMessage(string methodName, object value = null)
         {
+            if (!Send(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        /// Calls the method on every behaviour that has it; false when none has.
+        internal bool Send(string methodName, object value)
+        {
+            bool received = false;
             foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour b) b.Call(MonoBehaviour.Method(b.GetType(), methodName), value);
+            {
+                if (!(c is MonoBehaviour b) || MonoBehaviour.Method(b.GetType(), methodName) == null) continue;
+                received = true;
+                b.Call(MonoBehaviour.Method(b.GetType(), methodName), value);
+            }
+            return received;
         }
 
         /// Awake and OnEnable or OnDisable for the behaviours of this object and its children, as their state asks.

@@ -160,8 +160,8 @@ namespace UnityEngine
         {
             if (pair[0] == null || pair[1] == null)
                 return;
-            pair[0].gameObject.SendMessage(message, pair[1]);
-            pair[1].gameObject.SendMessage(message, pair[0]);
+            pair[0].gameObject.Send(message, pair[1]);
+            pair[1].gameObject.Send(message, pair[0]);
         }
     }
 }

@@ -39,12 +39,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, "#" + sceneBuildIndex);
 
-        /// Outside a frame the scene loads at once; inside one, at its end.
+        /// The scene loads at the end of this frame, or of the next one when called between frames.
         static void LoadScene(int index, string what)
         {
-            if (!Check(index, what)) return;
-            if (Engine.InFrame) loads.Add(new AsyncOperation { scene = index, now = true });
-            else Load(index, false);
+            if (Check(index, what)) loads.Add(new AsyncOperation { scene = index, now = true });
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
