@@ -37,19 +37,16 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class InterstitialAd
+    /// What both ad kinds share: a load that answers at once, and the closing.
+    public abstract class AdBase
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        bool loaded;
+        protected bool loaded;
 
-        public InterstitialAd(string adUnitId)
-        {
-        }
-
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = !MobileAds.FailLoads;
             if (loaded)
@@ -61,6 +58,23 @@ namespace GoogleMobileAds.Api
         public bool IsLoaded()
         {
             return loaded;
+        }
+
+        protected void Close()
+        {
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class InterstitialAd : AdBase
+    {
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Load();
         }
 
         public void Show()
@@ -68,33 +82,19 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             loaded = false;
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Close();
         }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : AdBase
     {
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-
-        bool loaded;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = !MobileAds.FailLoads;
-            if (loaded)
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
+            Load();
         }
 
         public void Show()
@@ -103,7 +103,7 @@ namespace GoogleMobileAds.Api
                 return;
             loaded = false;
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Close();
         }
     }
 }
