@@ -160,6 +160,8 @@ public static partial class Scenes
                 placer.spots[j].localPosition = new Vector3(2f * j - 2f, 9f - 3f * j, 0f);
             }
         }
+        Ship(Find("Ground0"));
+        Tower(Find("Ground0"));
         var ground = Add<GroundPlacer>(Child("GroundHolder", world));
         ground.enabled = false;
         ground.spots = new List<Transform>(Array.ConvertAll(Many("spot", world, 3), g => g.transform));
@@ -317,6 +319,54 @@ public static partial class Scenes
         gun.feedbackText = Child<Text>("feedback", prefab);
         gun.feedbackText.enabled = false;
         return prefab;
+    }
+
+    /// <summary>
+    /// A tower standing on a tile's ground (its sprite follows the map), riding with it until it
+    /// falls into the ground-enemy pool; its gun starts at the top edge (DestroyByBoundary).
+    /// </summary>
+    static void Tower(GameObject tile)
+    {
+        var go = Trigger(Child("Tower", tile), 1f, 1f);
+        go.tag = "GroundEnemy";
+        go.transform.localPosition = new Vector3(1f, 9f, 0f);
+        var tower = Add<StartTowerFiring>(go);
+        tower.towerSprite = Add<SpriteRenderer>(go);
+        tower.towerSprites = new List<Sprite>(new Sprite[2]);
+        tower.health = 3;
+        tower.ScoreValue = 300;
+        tower.towerGuns = Turret("Gun", go, BulletPoolManager.BulletType.EnemyBullet);
+    }
+
+    /// <summary>
+    /// A ship on the sea of a tile, riding with it (it has no pool). Its guns, shot one by one,
+    /// must fall before it takes hits; its Left sensor on the shore turns it away.
+    /// </summary>
+    static void Ship(GameObject tile)
+    {
+        var ship = Trigger(Child("Ship", tile), 1.5f, 3f);
+        ship.tag = "Ship";
+        ship.transform.localPosition = new Vector3(-1f, 7f, 0f);
+        Add<Rigidbody2D>(ship);
+        var firing = Add<StartShipFiring>(ship);
+        firing.health = 3f;
+        firing.fireOnShip = Child("fireOnShip", ship, false);
+        firing.shipGuns = new List<GunTurret>();
+        for (int i = 0; i < 2; i++)
+        {
+            var gun = Turret("ShipGun" + i, ship, BulletPoolManager.BulletType.EnemyBullet);
+            Trigger(gun.gameObject, 0.5f, 0.5f).transform.localPosition = new Vector3(i - 0.5f, 0f, 0f);
+            gun.health = 1f;
+            firing.shipGuns.Add(gun);
+        }
+        var left = Trigger(Child("Left", ship), 0.5f, 0.5f);
+        left.transform.localPosition = new Vector3(-1f, 1f, 0f);
+        var sensor = Add<ShipsObstacles>(left);
+        sensor.Ship = ship.transform;
+        sensor.myCollider = left.GetComponent<BoxCollider2D>();
+        var land = Trigger(Child("Land", tile), 2f, 2f);
+        land.tag = "Land";
+        land.transform.localPosition = new Vector3(-2.5f, 9.2f, 0f);
     }
 
     static GunTurret Turret(string name, GameObject parent, BulletPoolManager.BulletType type)

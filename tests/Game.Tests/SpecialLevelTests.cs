@@ -166,5 +166,38 @@ namespace Game.Tests
             Assert.Equal(Vector2.up, spline.GetDirection(0.25f));
             Assert.Equal(new Vector2(1f, 0f), spline.GetDirection(1f));
         }
+
+        [Fact]
+        public void AShipAndAGroundTowerFireOnThePlayerAndFallToItsShots()
+        {
+            Play("1");
+            var player = PlayerController.Instance;
+            var ship = SceneBuilder.Find("Ship").GetComponent<StartShipFiring>();
+            var tower = SceneBuilder.Find("Tower").GetComponent<StartTowerFiring>();
+            // Aside: the ship's guns start within 10 units, the tower's at the top edge.
+            player.transform.position = new Vector3(-2.5f, -3f, 0f);
+            Engine.RunFor(3.5f);
+            Assert.True(ship.shipGuns.TrueForAll(g => g.gunTrigger) && tower.towerGuns.gunTrigger);
+            // Its Left sensor on the shore turned it away.
+            Assert.InRange(ship.transform.eulerAngles.z, 1f, 10f);
+            // Under the ship: its guns hit the plane and fall to its missiles, then its shots sink it.
+            player.transform.position = new Vector3(-1f, -3f, 0f);
+            float health = player.playerHelth;
+            bool towerFired = false;
+            for (int i = 0; i < 300; i++)
+            {
+                Engine.Step();
+                towerFired |= System.Array.Exists(Object.FindObjectsOfType<BulletController>(), b => b.CompareTag("EnemyBullet") && System.Math.Abs(b.transform.position.x - 1f) < 0.01f);
+            }
+            Assert.True(player.playerHelth < health);
+            Assert.False(ship.shipGuns.Exists(g => g.gameObject.activeSelf));
+            Assert.True(ship.fireOnShip.activeSelf);
+            Assert.True(towerFired);
+            // Under the tower: three hits send it to the ground-enemy pool.
+            player.transform.position = new Vector3(1f, -3f, 0f);
+            Engine.RunFor(1f);
+            Assert.False(tower.gameObject.activeSelf);
+            Assert.Same(GameObjectPooling.Instance.transform, tower.transform.parent);
+        }
     }
 }
