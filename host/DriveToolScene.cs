@@ -39,7 +39,7 @@ public static class DriveToolScene
     /// Makes a service-account key (PKCS#12, password "notasecret") where jwtParams' keyPath names
     /// it, and serves the folder's TSV files to tokens signed with it. Nothing of it is committed.
     /// </summary>
-    public static void StartLocalServer(string folder)
+    static void StartLocalServer(string folder)
     {
         using (RSA rsa = RSA.Create(2048))
         {
@@ -56,8 +56,8 @@ public static class DriveToolScene
 }
 
 /// <summary>
-/// Holds each frame of the tool's screen to about 1/60 s of the clock, as a device's frames take,
-/// so that a `wait` leaves the stand-in server's answers time to arrive.
+/// Holds each frame to about 1/60 s of the clock, as a device's frames take, so that a `wait`
+/// leaves a local server's answers time to arrive (the tool's screen, the host's --online).
 /// </summary>
 public class RealTimeFrames : MonoBehaviour
 {

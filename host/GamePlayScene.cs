@@ -31,7 +31,7 @@ public static partial class Scenes
         Add<Rigidbody2D>(ship);
         var player = Add<PlayerController>(ship);
         player.bulletSpawns = new ShootSpawnPositions { positions = new[] { Child("bulletSpawn", ship).transform } };
-        player.missileSpawns = new ShootSpawnPositions { positions = Array.ConvertAll(Many("missileSpawn", ship, 2), g => g.transform) };
+        player.missileSpawns = new ShootSpawnPositions { positions = Many<Transform>("missileSpawn", ship, 2) };
         player.missileSpawns.positions[0].localPosition = new Vector3(-0.5f, 0f, 0f);
         player.missileSpawns.positions[1].localPosition = new Vector3(0.5f, 0f, 0f);
         player.playerTouchObject = Child("playerTouchObject", ship, false);
@@ -61,7 +61,6 @@ public static partial class Scenes
 
         var controller = Root("GameController");
         var bullets = Add<BulletPoolManager>(controller);
-        bullets.AllBulletHolder = Child("AllBulletHolder", controller).transform;
         bullets.playerBulletPrefab = Bullet("PlayerBullet", "PlayerLaser", 12f);
         bullets.playerLongBulletPrefab = Bullet("PlayerLongBullet", "PlayerLaser", 12f);
         bullets.playerMissilePrefab = Bullet("PlayerMissile", "PlayerMissile", 8f);
@@ -79,7 +78,7 @@ public static partial class Scenes
         pool.enemyType2.enemyType2Prefab = EnemyPlane("Enemy2");
         pool.enemyType3.enemyType3Prefab = EnemyPlane("Enemy3");
         pool.enemyType4.enemyType4Prefab = EnemyPlane("Enemy4");
-        pool.spawnPoints = Array.ConvertAll(Many("spawnPoint", controller, 3), g => g.transform);
+        pool.spawnPoints = Many<Transform>("spawnPoint", controller, 3);
         for (int i = 0; i < 3; i++)
         {
             pool.spawnPoints[i].position = new Vector3(2f * i - 2f, 7f, 0f);
@@ -154,7 +153,7 @@ public static partial class Scenes
             scroll.bgObj = new List<GameObject> { scroll.worldChildGamObject };
             var placer = Add<GroundPlacer>(scroll.worldChildGamObject);
             placer.enabled = false;
-            placer.spots = new List<Transform>(Array.ConvertAll(Many("spot", tile, 3), g => g.transform));
+            placer.spots = new List<Transform>(Many<Transform>("spot", tile, 3));
             for (int j = 0; j < 3; j++)
             {
                 placer.spots[j].localPosition = new Vector3(2f * j - 2f, 9f - 3f * j, 0f);
@@ -164,7 +163,7 @@ public static partial class Scenes
         Tower(Find("Ground0"));
         var ground = Add<GroundPlacer>(Child("GroundHolder", world));
         ground.enabled = false;
-        ground.spots = new List<Transform>(Array.ConvertAll(Many("spot", world, 3), g => g.transform));
+        ground.spots = new List<Transform>(Many<Transform>("spot", world, 3));
         for (int j = 0; j < 3; j++)
         {
             ground.spots[j].localPosition = new Vector3(2f * j - 2f, 4f * j + 6f, 0f);
@@ -194,11 +193,7 @@ public static partial class Scenes
         Set(game, "moneyIcon", Child<Image>("moneyIcon", hud).gameObject);
         game.levelNoStrip = Child<Text>("levelNoStrip", Child("LevelStrip", hud, false));
         game.TargetUIs = new List<GameObject>(Many("TargetUI", hud, 3, false));
-        game.PilotSprites = new PilotSpritesHandler[5];
-        for (int i = 0; i < 5; i++)
-        {
-            game.PilotSprites[i] = new PilotSpritesHandler { pilotSprites = new Sprite[4] };
-        }
+        game.PilotSprites = Array.ConvertAll(new int[5], i => new PilotSpritesHandler { pilotSprites = new Sprite[4] });
         game.BossSprites = new List<Sprite>(new Sprite[4]);
         player.healthSlider = Child<Slider>("healthSlider", hud);
         Child<GamePlayUIPlacement>("GamePlayUIPlacement", hud);
@@ -235,7 +230,6 @@ public static partial class Scenes
         game.loadingPanel = pause.LoadingProgressPanel = Child("LoadingPanel", ui, false);
         Loading(game.loadingPanel);
         var tutorial = Child<GameTutorial>("GameTutorial", ui, false);
-        tutorial.panelPlayer = Child("panelPlayer", tutorial.gameObject);
         tutorial.panelPowerUp = Child("panelPowerUp", tutorial.gameObject, false);
         tutorial.panelResources = Child("panelResources", tutorial.gameObject, false);
         game.tutorialPanle = tutorial.gameObject;
@@ -414,7 +408,6 @@ public static partial class Scenes
         var boss = Trigger(Child("BOSS", parent, false), 3f, 2f);
         boss.tag = "Boss";
         boss.transform.position = new Vector3(0f, 8f, 0f);
-        Add<Rigidbody2D>(boss);
         var fighter = Add<BossFighter>(boss);
         fighter.bossPosition = Child("BossPosition", parent).transform;
         fighter.bossPosition.position = new Vector3(0f, 3f, 0f);

@@ -88,13 +88,14 @@ public static class Program
                 Find(word[1]).GetComponent<Button>().onClick.Invoke();
                 return "clicked " + word[1];
             case "type":
-                var slider = Find(word[1]).GetComponent<Slider>();
+                var field = Find(word[1]);
+                var slider = field.GetComponent<Slider>();
                 if (slider)
                 {
-                    slider.value = float.Parse(word[2], CultureInfo.InvariantCulture);
+                    slider.value = float.Parse(word[2]);
                     return "slid " + word[1] + " to " + slider.value;
                 }
-                Find(word[1]).GetComponent<InputField>().text = word.Length > 2 ? string.Join(" ", word, 2, word.Length - 2) : "";
+                field.GetComponent<InputField>().text = word.Length > 2 ? string.Join(" ", word, 2, word.Length - 2) : "";
                 return "typed into " + word[1];
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), word[1], true));
@@ -102,7 +103,7 @@ public static class Program
                 return "pressed " + word[1];
             case "touch":
                 // The plane follows a held touch; world x y, held for a second.
-                var point = new Vector3(float.Parse(word[1], CultureInfo.InvariantCulture), float.Parse(word[2], CultureInfo.InvariantCulture), 0f);
+                var point = new Vector3(float.Parse(word[1]), float.Parse(word[2]), 0f);
                 for (int i = 0; i < 60; i++)
                 {
                     Input.PressMouse(Camera.main.WorldToScreenPoint(point));
@@ -171,8 +172,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The typed argument in the type of the method's parameter: a number, a flag, an enum value,
-    /// an object by name, or the text as it is.
+    /// The typed argument in the type of the method's parameter, as a button passes it: a number,
+    /// a flag, an object by name, or the text as it is.
     /// </summary>
     static object Argument(GameObject target, string method, string text)
     {
@@ -189,11 +190,7 @@ public static class Program
             {
                 return Find(text);
             }
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, text, true);
-            }
-            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(text, type);
         }
         return text;
     }

@@ -126,7 +126,7 @@ public static class SceneBuilder
         {
             var f = Field(c, name);
             var child = Child(name, parent);
-            f.SetValue(c, f.FieldType == typeof(GameObject) ? child : (object)Add(child, Concrete(f.FieldType)));
+            f.SetValue(c, f.FieldType == typeof(GameObject) ? child : (object)Add(child, f.FieldType));
         }
     }
 
@@ -215,21 +215,12 @@ public static class SceneBuilder
                 }
                 else if (depth < 2 && typeof(Component).IsAssignableFrom(type) && type != typeof(BossPatternScriptableMaker))
                 {
-                    var made = Add(Child(f.Name, owner.gameObject), Concrete(type));
+                    var made = Add(Child(f.Name, owner.gameObject), type);
                     level[made] = depth + 1;
                     f.SetValue(c, made);
                 }
             }
         }
-    }
-
-    static Type Concrete(Type t)
-    {
-        if (t == typeof(Collider2D))
-        {
-            return typeof(BoxCollider2D);
-        }
-        return t == typeof(Renderer) ? typeof(SpriteRenderer) : t;
     }
 
     /// <summary>

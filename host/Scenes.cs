@@ -42,13 +42,12 @@ public static partial class Scenes
     /// <summary>
     /// The loading screen on an object tagged LoadingBar; it loads the next scene when enabled.
     /// </summary>
-    static LoadingProgressBar Loading(GameObject go)
+    static void Loading(GameObject go)
     {
         go.tag = "LoadingBar";
         var loading = Add<LoadingProgressBar>(go);
         loading.allTips = new List<string> { "Collect resources to keep flying.", "Power-ups are bought with medals." };
         loading.locaitonTexts = new List<GameObject>(Many("location", go, 5, false));
-        return loading;
     }
 
     static void Splash()
@@ -95,11 +94,7 @@ public static partial class Scenes
 
         var pilots = Child("SelectPilotPanel", ui, false);
         var pilot = Add<SelectPilot>(pilots);
-        pilot.pilotSprites = new PilotSpritesHandler[5];
-        for (int i = 0; i < 5; i++)
-        {
-            pilot.pilotSprites[i] = new PilotSpritesHandler { pilotSprites = new Sprite[4] };
-        }
+        pilot.pilotSprites = Array.ConvertAll(new int[5], i => new PilotSpritesHandler { pilotSprites = new Sprite[4] });
         pilot.pilotButtons = Many<Button>("pilot", pilots, 5);
         pilot.pilotLocks = Many("pilotLock", pilots, 5);
         pilot.txt_pilotLvlReq = Many<Text>("pilotLvlReqText", pilots, 5);

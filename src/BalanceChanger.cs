@@ -20,24 +20,20 @@ public class BalanceChanger : MonoBehaviour
         Instance = this;
         data_str = CSVReader.SplitCsvGrid(Resources.Load<TextAsset>("DataLists/LevelTable").text);
 
-        int rows = data_str.GetLength(1);
+        int levels = data_str.GetLength(1) - 1;
         int costColumn = CSVReader.GetIndexOfColumnByName(data_str, "ReviveCost");
         int multColumn = CSVReader.GetIndexOfColumnByName(data_str, "ReviveMultCost");
         int hpColumn = CSVReader.GetIndexOfColumnByName(data_str, "PlayerPlaneHP");
-        reviveCost = new int[rows];
-        reviveMultCost = new float[rows];
-        playerPlaneHP = new float[rows];
+        reviveCost = new int[levels];
+        reviveMultCost = new float[levels];
+        playerPlaneHP = new float[levels];
 
-        // Rows whose name is not a level number (such as a trailing empty line) are skipped.
-        for (int row = 1; row < rows; row++)
+        // Row n of the table holds level n.
+        for (int i = 0; i < levels; i++)
         {
-            int level;
-            if (int.TryParse(data_str[0, row], out level))
-            {
-                reviveCost[level - 1] = int.Parse(data_str[costColumn, row]);
-                reviveMultCost[level - 1] = float.Parse(data_str[multColumn, row]);
-                playerPlaneHP[level - 1] = float.Parse(data_str[hpColumn, row]);
-            }
+            reviveCost[i] = int.Parse(data_str[costColumn, i + 1]);
+            reviveMultCost[i] = float.Parse(data_str[multColumn, i + 1]);
+            playerPlaneHP[i] = float.Parse(data_str[hpColumn, i + 1]);
         }
     }
 

@@ -173,7 +173,6 @@ public class GameObjectPooling : MonoBehaviour
         if (type == ObjectType.Resource)
             isResourceDropped = false;
         obj.transform.parent = transform;
-        obj.transform.position = transform.position;
         if (!pools[(int)type].Contains(obj))
             pools[(int)type].Add(obj);
         obj.SetActive(false);

@@ -22,8 +22,6 @@ public class GroundPlacer : MonoBehaviour
         {
             bool isTarget = i == 0 && pool.levelType == GameObjectPooling.LevelType.BombingLevel;
             GameObject placed = pool.GetObject(isTarget ? GameObjectPooling.ObjectType.Target : GameObjectPooling.ObjectType.GroundEnemy);
-            if (placed == null)
-                continue;
             placed.transform.parent = transform;
             placed.transform.position = spots[i].position;
             placed.transform.rotation = spots[i].rotation;

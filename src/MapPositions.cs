@@ -8,9 +8,4 @@ using UnityEngine;
 public class MapPositions
 {
     public List<Transform> positions;
-
-    public MapPositions()
-    {
-        positions = new List<Transform>();
-    }
 }

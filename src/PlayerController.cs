@@ -106,7 +106,7 @@ public class PlayerController : MonoBehaviour
             case "MissileType1":
             case "MissileType2":
             case "MissileType3":
-                // These tags are also the names of their bullet pools.
+                // These tags are also BulletType names.
                 BulletPoolManager.Instance.ReturnObject(other.gameObject, (BulletPoolManager.BulletType)Enum.Parse(typeof(BulletPoolManager.BulletType), other.tag));
                 TakeDamage(other.tag.StartsWith("Missile") ? missileDamage : bulletDamage);
                 break;
@@ -128,9 +128,8 @@ public class PlayerController : MonoBehaviour
                 break;
             case "Target":
                 // Only a shown target has its Target-tagged collider on.
-                TargetScript target = other.GetComponent<TargetScript>();
-                if (target && bombingTarget == null)
-                    StartCoroutine(Bomb(target));
+                if (bombingTarget == null)
+                    StartCoroutine(Bomb(other.GetComponent<TargetScript>()));
                 break;
         }
     }

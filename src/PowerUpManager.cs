@@ -62,19 +62,13 @@ public class PowerUpManager : MonoBehaviour
     {
         float refill = CSVManager.Instance.GetResourcePercentage();
         if (type == GameObjectPooling.ResourceType.Oil)
-            oilResource = Refill(oilResource, refill);
+            oilResource = Mathf.Clamp(oilResource + refill, 0f, 100f);
         else if (type == GameObjectPooling.ResourceType.Food)
-            foodResource = Refill(foodResource, refill);
+            foodResource = Mathf.Clamp(foodResource + refill, 0f, 100f);
         else
-            waterResource = Refill(waterResource, refill);
+            waterResource = Mathf.Clamp(waterResource + refill, 0f, 100f);
         int collected = int.Parse(DatabaseManager.Instance.GetValue("TotalResourceCollected")) + 1;
         DatabaseManager.Instance.SaveValue("TotalResourceCollected", collected.ToString());
-    }
-
-    float Refill(float resource, float refill)
-    {
-        resource += refill;
-        return resource > 100f ? 100f : resource;
     }
 
     public void BSeventeenCalled()

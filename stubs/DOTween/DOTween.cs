@@ -12,7 +12,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public abstract class Tween
+    public class Tweener
     {
         internal Object target;
         internal float duration, elapsed;
@@ -29,14 +29,10 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-    }
-
     /// The hidden runner: advances every tween by Time.deltaTime, drops those whose target is destroyed.
     internal class TweenRunner : MonoBehaviour
     {
-        internal static readonly List<Tween> Tweens = new List<Tween>();
+        internal static readonly List<Tweener> Tweens = new List<Tweener>();
         static TweenRunner runner;
 
         internal static Tweener Add(Object target, float duration, System.Action<float> set)
@@ -53,7 +49,7 @@ namespace DG.Tweening
             return t;
         }
 
-        internal static void Finish(Tween t, bool complete)
+        internal static void Finish(Tweener t, bool complete)
         {
             t.killed = true;
             Tweens.Remove(t);
@@ -66,7 +62,7 @@ namespace DG.Tweening
 
         void Update()
         {
-            foreach (Tween t in Tweens.ToArray())
+            foreach (Tweener t in Tweens.ToArray())
             {
                 if (t.killed)
                     continue;
@@ -98,7 +94,7 @@ namespace DG.Tweening
         public static int DOKill(this Component target, bool complete = false)
         {
             int n = 0;
-            foreach (Tween t in TweenRunner.Tweens.ToArray())
+            foreach (Tweener t in TweenRunner.Tweens.ToArray())
             {
                 if (!t.killed && t.target == target)
                 {
@@ -185,19 +181,19 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tweener
         {
             t.onComplete = action;
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        public static T SetEase<T>(this T t, Ease ease) where T : Tweener
         {
             return t;
         }
 
         /// loops -1 repeats for ever.
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tweener
         {
             t.loops = loops;
             t.loopType = loopType;

@@ -19,7 +19,7 @@ namespace GoogleDriveStandIn
     public static class DriveServer
     {
         /// The audience the JWT must name: the token endpoint that AuthManager posts to.
-        public const string TokenUrl = "https://www.googleapis.com/oauth2/v3/token";
+        const string TokenUrl = "https://www.googleapis.com/oauth2/v3/token";
         static readonly string[] Hosts = { "www.googleapis.com", "docs.google.com" };
 
         static HttpListener listener;
@@ -28,8 +28,8 @@ namespace GoogleDriveStandIn
         static readonly Dictionary<string, DateTime> tokens = new Dictionary<string, DateTime>();
 
         /// Serves the folder's *.tsv files; publicKeyPem is the PEM public key of the key pair that signs the JWTs.
-        /// Returns the server's base URL, also set in WWW.HostMap for the hosts the code names.
-        public static string Start(string folder, string publicKeyPem)
+        /// The server's base URL is set in WWW.HostMap for the hosts the code names.
+        public static void Start(string folder, string publicKeyPem)
         {
             Stop();
             tsvFolder = folder;
@@ -46,7 +46,6 @@ namespace GoogleDriveStandIn
             Serve(listener);
             foreach (string host in Hosts)
                 WWW.HostMap[host] = baseUrl;
-            return baseUrl;
         }
 
         public static void Stop()

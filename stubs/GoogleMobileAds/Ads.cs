@@ -33,8 +33,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     /// What both ad kinds share: a load that answers at once, and the closing.
@@ -102,7 +100,7 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             loaded = false;
-            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             Close();
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the notifications plug-in's Android device bridge (MIVEFEN.Notifications.Internal;
-// no device here): it records what is scheduled in Scheduled, so it can be read, and removes it.
+// no device here): it records the id and time of what is scheduled in Scheduled, so it can be read, and removes it.
 using System;
 using System.Collections.Generic;
 
@@ -8,10 +8,7 @@ namespace MIVEFEN.Notifications.Internal
     public class ScheduledNotification
     {
         public int Id;
-        public string IdString;
         public DateTime Time;
-        public long MillisToRepeat;
-        public string Status, Title, Content;
     }
 
     public static class NotificationsAndroid
@@ -31,7 +28,7 @@ namespace MIVEFEN.Notifications.Internal
         public static void SetNotification(int id, string idString, DateTime timeToFire, long millisToRepeat, string status, string title, string content, bool vibrate, string customSoundId)
         {
             Remove(new[] { id });
-            Scheduled.Add(new ScheduledNotification { Id = id, IdString = idString, Time = timeToFire, MillisToRepeat = millisToRepeat, Status = status, Title = title, Content = content });
+            Scheduled.Add(new ScheduledNotification { Id = id, Time = timeToFire });
         }
 
         public static void SetNotification(int id, DateTime timeToFire)

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult
-    {
-        Ok
-    }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+        }
     }
 }

@@ -6,12 +6,9 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool ignoreListenerVolume { get; set; }
         public bool playOnAwake { get; set; } = true;
-        /// True once Play was called (there is no clip to finish).
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
         }
     }
 

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine's Component and Behaviour (the engine is not here): a part of a GameObject that
 // reaches its object, transform and sibling components; a Behaviour can be enabled or disabled.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -15,10 +13,8 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component

@@ -10,8 +10,6 @@ namespace UnityEngine
         static int hold;
         static readonly List<GameObject> held = new List<GameObject>();
 
-        public static int FrameCount => Time.frameCount;
-
         /// One frame: Start for new behaviours, physics, Update, due Invokes, coroutines, LateUpdate,
         /// WaitForEndOfFrame, then the queued Destroys and scene loads.
         public static void Step(float deltaTime = 1f / 60f)
@@ -40,11 +38,9 @@ namespace UnityEngine
         }
 
         /// Frames of 1/60 s until that much unscaled time has passed.
-        public static void RunFor(float seconds) => RunFrames((int)System.Math.Ceiling(seconds * 60f - 0.001f));
-
-        public static void RunFrames(int n)
+        public static void RunFor(float seconds)
         {
-            for (int i = 0; i < n; i++) Step();
+            for (int i = (int)System.Math.Ceiling(seconds * 60f - 0.001f); i > 0; i--) Step();
         }
 
         /// Destroys every object in the scenes, DontDestroyOnLoad ones too, without messages; clears coroutines,

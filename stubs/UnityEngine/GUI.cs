@@ -34,7 +34,6 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
         UpperCenter
     }
 }

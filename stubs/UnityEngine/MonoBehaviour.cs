@@ -29,8 +29,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(Call(Method(GetType(), methodName)) as IEnumerator);
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null) routine.done = true;
@@ -47,8 +45,6 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => invokes.Add((this, methodName, Time.time + time));
-
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => ReferenceEquals(i.b, this) && i.method == methodName);
 
         public bool IsInvoking(string methodName) => invokes.Exists(i => ReferenceEquals(i.b, this) && i.method == methodName);
 

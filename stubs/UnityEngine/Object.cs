@@ -12,7 +12,6 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
         DontSave = 52
     }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
     {
         internal bool destroyed;
         static readonly List<Object> doomed = new List<Object>();
-        static readonly List<(Object o, float at)> later = new List<(Object, float)>();
 
         public virtual string name { get; set; }
         public HideFlags hideFlags { get; set; }
@@ -43,11 +41,9 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
-            if (!obj) return;
-            if (t > 0f) later.Add((obj, Time.time + t));
-            else doomed.Add(obj);
+            if (obj) doomed.Add(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -68,10 +64,9 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// Destroys what Destroy queued (and timed ones now due); run at the end of a frame.
+        /// Destroys what Destroy queued; run at the end of a frame.
         internal static void Flush()
         {
-            foreach (var l in later.ToArray()) if (Time.time >= l.at && later.Remove(l)) doomed.Add(l.o);
             while (doomed.Count > 0)
             {
                 Object o = doomed[0];
@@ -80,11 +75,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void ClearQueue()
-        {
-            doomed.Clear();
-            later.Clear();
-        }
+        internal static void ClearQueue() => doomed.Clear();
 
         internal static void DestroyNow(Object o)
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's 2D physics and its 3D Collider and BoxCollider (the engine is not here): the least that
 // lets play run. Each frame a Rigidbody2D moves its object by its velocity; then enabled 2D colliders on active
-// objects are taken as boxes or circles (offset and scale applied, a turned box as its bounding box). A pair that
+// objects are taken as boxes (scale applied, a turned box as its bounding box). A pair that
 // overlaps, of which one is a trigger and one has a Rigidbody2D on its object or a parent (not the same one), sends
 // OnTriggerEnter2D to both objects when it starts, OnTriggerStay2D on later frames and OnTriggerExit2D when it stops
 // or a collider is disabled or deactivated; a destroyed collider ends its pairs silently. No forces or collision
@@ -18,9 +18,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
-        /// Half the world size of a box; a circle returns its world radius in x and -1 in y.
+        /// Half the world size of the box.
         internal virtual Vector2 Extents(Vector2 scale)
         {
             return new Vector2();
@@ -34,16 +33,6 @@ namespace UnityEngine
         internal override Vector2 Extents(Vector2 scale)
         {
             return new Vector2(Math.Abs(size.x * scale.x) / 2f, Math.Abs(size.y * scale.y) / 2f);
-        }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-
-        internal override Vector2 Extents(Vector2 scale)
-        {
-            return new Vector2(radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)), -1f);
         }
     }
 
@@ -61,7 +50,6 @@ namespace UnityEngine
         struct Shape
         {
             public Vector2 center, half;
-            public float radius;
         }
 
         // The pairs that overlapped after the last step.
@@ -129,26 +117,18 @@ namespace UnityEngine
             float cos = (float)Math.Abs(Math.Cos(angle)), sin = (float)Math.Abs(Math.Sin(angle));
             return new Shape
             {
-                center = t.position + t.rotation * new Vector3(c.offset.x * scale.x, c.offset.y * scale.y, 0f),
-                half = new Vector2(cos * extents.x + sin * extents.y, sin * extents.x + cos * extents.y),
-                radius = extents.y < 0f ? extents.x : -1f
+                center = t.position,
+                half = new Vector2(cos * extents.x + sin * extents.y, sin * extents.x + cos * extents.y)
             };
         }
 
         static bool Overlap(Shape a, Shape b)
         {
-            if (a.radius >= 0f && b.radius >= 0f)
-                return Vector2.Distance(a.center, b.center) < a.radius + b.radius;
-            if (a.radius >= 0f)
-                return Overlap(b, a);
             Vector2 d = b.center - a.center;
-            if (b.radius < 0f)
-                return Math.Abs(d.x) < a.half.x + b.half.x && Math.Abs(d.y) < a.half.y + b.half.y;
-            Vector2 outside = new Vector2(Math.Max(Math.Abs(d.x) - a.half.x, 0f), Math.Max(Math.Abs(d.y) - a.half.y, 0f));
-            return outside.magnitude < b.radius;
+            return Math.Abs(d.x) < a.half.x + b.half.x && Math.Abs(d.y) < a.half.y + b.half.y;
         }
 
-        /// How far along the ray (unit direction d) it enters the shape, 0 from inside, -1 if it misses.
+        /// Whether the pair is among the pairs, in either order.
         static bool Contains(List<Collider2D[]> pairs, Collider2D[] pair)
         {
             return pairs.Exists(p => ReferenceEquals(p[0], pair[0]) && ReferenceEquals(p[1], pair[1])

@@ -23,8 +23,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-        /// The folder that text assets are read from: by default Resources beside the assemblies.
-        public static string RootPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        /// The folder that text assets are read from: Resources beside the assemblies.
+        public static string RootPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// Makes an asset (for example an Engine.Prefab object) loadable under a path such as "Guns Patterns/x".
         public static void RegisterPrefab(string path, Object asset) => assets[path] = asset;

@@ -15,21 +15,19 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal Scene(string name, int buildIndex)
+        internal Scene(string name)
         {
             this.name = name;
-            this.buildIndex = buildIndex;
         }
 
         public string name { get; }
-        public int buildIndex { get; }
     }
 
     public static class SceneManager
     {
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-        static Scene active = new Scene("", -1);
+        static Scene active = new Scene("");
 
         public static void RegisterScene(string name, Action build) => scenes.Add((name, build));
 
@@ -88,7 +86,7 @@ namespace UnityEngine.SceneManagement
             {
                 foreach (GameObject g in GameObject.all.ToArray())
                     if (!g.destroyed && !g.transform.parent && !g.asset && !g.keep) Object.DestroyNow(g);
-                active = new Scene(scenes[index].name, index);
+                active = new Scene(scenes[index].name);
             }
             Engine.Hold();
             try
@@ -105,7 +103,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             loads.Clear();
-            active = new Scene("", -1);
+            active = new Scene("");
         }
     }
 }

@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine's Screen and SleepTimeout (the engine is not here): a portrait screen whose size the
-// host or a test may set.
+// Stand-in for UnityEngine's Screen and SleepTimeout (the engine is not here): a portrait screen of 1080 x 1920.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
         public static int sleepTimeout { get; set; }
     }
 

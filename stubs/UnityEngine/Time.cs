@@ -10,13 +10,11 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup => (float)real;
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             real += dt;
             deltaTime = dt * timeScale;
             scaled += deltaTime;
@@ -25,7 +23,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             scaled = real = 0;
-            deltaTime = unscaledDeltaTime = 0f;
+            deltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }

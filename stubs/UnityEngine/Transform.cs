@@ -14,7 +14,6 @@ namespace UnityEngine
         internal Quaternion lr = Quaternion.identity;
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
@@ -32,8 +31,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent { get => parentT; set => SetParent(value); }
         public Transform root => parentT ? parentT.root : this;
@@ -70,8 +67,6 @@ namespace UnityEngine
             }
             Engine.Wake(go, null);
         }
-
-        public Transform GetChild(int index) => children[index];
 
         /// A child by name, or a descendant by a path such as "a/b"; inactive ones are found too.
         public Transform Find(string n)

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static Vector2 up => new Vector2(0f, 1f);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : new Vector2(); } }
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 

@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using GoogleDriveStandIn;
 using MIVEFEN.GoogleDriveAccess;
@@ -11,19 +9,6 @@ namespace Game.Tests
 {
     public class DriveToolTests : GameTest
     {
-        /// <summary>
-        /// Frames until the condition holds; the stand-in server answers in real time.
-        /// </summary>
-        static void RunUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < 20)
-            {
-                Engine.Step();
-            }
-            Assert.True(done());
-        }
-
         [Fact]
         public void AuthoriseRefreshASheetThenClearTheCache()
         {

@@ -9,18 +9,12 @@ namespace Game.Tests
     {
         static GameUIController UI => GameUIController.Instance;
 
-        static string Saved(string key) => DatabaseManager.Instance.GetValue(key);
-
         /// <summary>
         /// Saved data as the menu leaves it, then GamePlay past its "Level N" strip (or into the tutorial).
         /// </summary>
         static void Play(params string[] saved)
         {
-            var database = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
-            for (int i = 0; i < saved.Length; i += 2)
-            {
-                database.SaveValue(saved[i], saved[i + 1]);
-            }
+            Save(saved);
             Load("GamePlay", 3.5f);
         }
 
@@ -142,8 +136,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LosingShowsWhyThenTheResultDoublesMedalsForAVideoOnceAndBackGoesToTheMenu()
+        public void LosingShowsWhyThenTheResultDoublesMedalsForAVideoOnceAndBackGoesToTheMenuAfterAnInGameAd()
         {
+            // As the splash's and the menu's loading screens do: the second asks for the in-game ad.
+            AdManager.Instance.Init();
             AdManager.Instance.Init();
             Play("ShowTutorial", "1");
             PickUpMedal();
@@ -162,9 +158,13 @@ namespace Game.Tests
             Assert.True(GameObject.Find("GameController") != null);
             Assert.Equal(0f, Time.timeScale);
 
+            int ads = 0;
+            System.Action closed = () => ads++;
+            AdManager.InterstitialClosedEvent += closed;
             Key(KeyCode.Escape);
             Engine.RunFor(1f);
-            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+            AdManager.InterstitialClosedEvent -= closed;
+            Assert.True(SceneManager.GetActiveScene().name == "Menu" && ads == 1);
         }
 
         [Fact]
@@ -177,7 +177,7 @@ namespace Game.Tests
             Assert.Equal("You don't have enough medals.", UI.popups.popupMessage.text);
             Assert.False(PlayerController.Instance.gameObject.activeSelf);
 
-            DatabaseManager.Instance.SaveValue("TotalMedals", "600");
+            Save("TotalMedals", "600");
             Call("ReviveNPlay", "ReviveBtnClk");
             Assert.True(PlayerController.Instance.gameObject.activeSelf && PlayerController.Instance.isPlayerImmortal);
             Assert.Equal("100", Saved("TotalMedals"));

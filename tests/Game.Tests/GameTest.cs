@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -17,17 +18,25 @@ namespace Game.Tests
 
         static GameTest()
         {
-            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            // As the host: the level table's '.' decimals are parsed with the current culture.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Scenes.Register();
         }
 
         protected GameTest()
         {
             Directory.CreateDirectory(dataPath);
+            Restart();
+            Debug.Quiet = true;
+        }
+
+        /// <summary>
+        /// A new start of the game on the same saved data: an empty world.
+        /// </summary>
+        protected void Restart()
+        {
             Engine.Reset();
             Application.persistentDataPath = dataPath;
-            Debug.Quiet = true;
         }
 
         /// <summary>
@@ -48,6 +57,34 @@ namespace Game.Tests
             Assert.True(target != null, "no object " + name);
             target.SendMessage(method, argument);
             Engine.RunFor(seconds);
+        }
+
+        /// <summary>
+        /// Saves key, value pairs as the game does, through a new DatabaseManager when none is loaded.
+        /// </summary>
+        protected static DatabaseManager Save(params string[] pairs)
+        {
+            DatabaseManager database = DatabaseManager.Instance ? DatabaseManager.Instance : new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                database.SaveValue(pairs[i], pairs[i + 1]);
+            }
+            return database;
+        }
+
+        protected static string Saved(string key) => DatabaseManager.Instance.GetValue(key);
+
+        /// <summary>
+        /// Frames until the condition holds, for answers that come in real time (local servers).
+        /// </summary>
+        protected static void RunUntil(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 20)
+            {
+                Engine.Step();
+            }
+            Assert.True(done());
         }
 
         public void Dispose()

@@ -15,15 +15,6 @@ namespace Game.Tests
     {
         static MainMenuUIController Menu => MainMenuUIController.Instance;
         static IDictionary Data => DatabaseManager.Instance.playerDataDictionary;
-        static string Saved(string key) => DatabaseManager.Instance.GetValue(key);
-
-        static void Save(params string[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                DatabaseManager.Instance.SaveValue(pairs[i], pairs[i + 1]);
-            }
-        }
 
         static string Popup => Menu.popupPanel.gameObject.activeSelf ? Menu.popupPanel.popupMessage.text : null;
         static bool Shown(string name) => SceneBuilder.Find(name).activeSelf;
@@ -60,8 +51,7 @@ namespace Game.Tests
             AdManager.InterstitialClosedEvent -= closed;
             Assert.True(SceneManager.GetActiveScene().name == "Menu" && Shown("MainPanel") && ads == 1);
 
-            Engine.Reset();
-            Application.persistentDataPath = dataPath;
+            Restart();
             Load("SplashScreen", 6f);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         }
@@ -143,6 +133,8 @@ namespace Game.Tests
         [Fact]
         public void DailyChestGivesOneRewardAndOpensAgainOnlyTheNextDay()
         {
+            // The splash screen starts the notifications that the chest reschedules.
+            Load("SplashScreen");
             Load("Menu");
             Call("MainMenuUI", "SwitchPanel", "ChestPanel");
             Assert.True(Menu.everyDayButton.activeSelf);

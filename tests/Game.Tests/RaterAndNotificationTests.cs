@@ -47,8 +47,7 @@ namespace Game.Tests
         /// </summary>
         bool Ask(string answer)
         {
-            Engine.Reset();
-            Application.persistentDataPath = dataPath;
+            Restart();
             NewProcess();
             Load("Menu");
             SessionInfo.GameCounter = 3;
@@ -65,9 +64,8 @@ namespace Game.Tests
         [Fact]
         public void RaterOpensAfterTheThirdGameOnAWinningBalanceAndRecordsLater()
         {
-            Load("GamePlay", 2f);
-            Call("GameTutorial", "nextButton", 0);
-            Call("GameUI", "PlayerGameWin", null, 5f);
+            Save("ShowTutorial", "1");
+            Game(true);
             Game(false);
             Assert.False(RaterOpen);
             Game(true);
@@ -122,7 +120,7 @@ namespace Game.Tests
             Assert.Equal(expected, NotificationsAndroid.Scheduled.Select(n => (n.Id, n.Time)));
 
             Load("Menu");
-            Call("MainMenuUI", "ShowPanel", SceneBuilder.Find("ChestPanel"));
+            Call("MainMenuUI", "SwitchPanel", "ChestPanel");
             Call("ChestPanel", "SelectChest", 1);
             Assert.Equal(new[] { 1, 2, 3 }, NotificationsAndroid.Scheduled.Select(n => n.Id));
         }

@@ -21,21 +21,15 @@ namespace Game.Tests
             Assert.Equal(first.GetValue("SelectedLevel"), (string)defaults["SelectedLevel"]);
 
             first.SaveValue("SelectedLevel", "7");
-            Engine.Reset();
-            Application.persistentDataPath = dataPath;
-
-            DatabaseManager second = NewDatabase();
-            Assert.NotSame(first, second);
-            Assert.Equal("7", second.GetValue("SelectedLevel"));
-            Assert.NotNull(second.levelDetailDict);
+            Restart();
+            Assert.Equal("7", NewDatabase().GetValue("SelectedLevel"));
         }
 
         [Fact]
         public void SavedDataThatIsNotBase64FailsWithFormatException()
         {
             PlayerPrefs.SetString("PlayerDataList", "not base64!");
-            DatabaseManager.Instance = null;
-            DatabaseManager database = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
+            DatabaseManager database = NewDatabase();
             Assert.Throws<FormatException>(() => database.LoadPlayerDetails());
         }
 

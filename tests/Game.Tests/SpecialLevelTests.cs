@@ -12,19 +12,12 @@ namespace Game.Tests
         /// <summary>
         /// Starts a level as the Menu does, tutorials already seen, with the given saved values.
         /// </summary>
-        static DatabaseManager Play(string level, params string[] saved)
+        static void Play(string level, params string[] saved)
         {
-            var db = new GameObject("DatabaseManager").AddComponent<DatabaseManager>();
-            db.SaveValue("SelectedLevel", level);
-            db.SaveValue("ShowTutorial", "2");
-            for (int i = 0; i < saved.Length; i += 2)
-            {
-                db.SaveValue(saved[i], saved[i + 1]);
-            }
-            db.GetLevelDetails();
+            Save("SelectedLevel", level, "ShowTutorial", "2");
+            Save(saved).GetLevelDetails();
             Random.InitState(6);
             Load("GamePlay", 0.1f);
-            return db;
         }
 
         [Fact]
@@ -86,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void TheBombingPromptsPauseTheLevelOnceEach()
         {
-            var db = Play("3", "ShowTutorial", "1");
+            Play("3", "ShowTutorial", "1");
             var ui = GameUIController.Instance;
             Assert.True(ui.bombingIndicatorShowPanel.activeSelf);
             Assert.Equal(0f, Time.timeScale);
@@ -94,7 +87,7 @@ namespace Game.Tests
             // The first target to show raises the second prompt.
             Assert.True(ui.bombingTutorilaPanel.activeSelf);
             Assert.Equal(0f, Time.timeScale);
-            Assert.Equal("2", db.GetValue("ShowTutorial"));
+            Assert.Equal("2", Saved("ShowTutorial"));
             // The next target shows without it.
             Call("BombingTutorial", "TapTpContinueButton", 2, 4f);
             Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<TargetScript>(), t => t.anim.enabled).Length);
@@ -105,7 +98,7 @@ namespace Game.Tests
         [Fact]
         public void ABossChangesPatternAsItsHealthFallsAndItsDeathSavesTheKillAndPaysItsCash()
         {
-            var db = Play("5");
+            Play("5");
             var boss = SceneBuilder.Find("BOSS").GetComponent<BossFighter>();
             // Beside the patterns' line of fire, still shooting at the boss.
             PlayerController.Instance.transform.position = new Vector3(1.4f, -3f, 0f);
@@ -124,15 +117,15 @@ namespace Game.Tests
             Assert.Equal(new[] { "Pattern1(Clone)", "Pattern2(Clone)", "Pattern3(Clone)" }, patterns);
             Assert.False(boss.gameObject.activeSelf);
             Assert.True(GameUIController.Instance.winPanel.activeSelf);
-            Assert.Equal("1", db.GetValue("TotalBossKilled"));
-            Assert.Equal("200", db.GetValue("TotalMedals"));
+            Assert.Equal("1", Saved("TotalBossKilled"));
+            Assert.Equal("200", Saved("TotalMedals"));
             Assert.Equal("200", GameUIController.Instance.BossRewardNumber.GetComponent<UnityEngine.UI.Text>().text);
         }
 
         [Fact]
         public void EachPowerUpSpendsOneCoolsItsButtonDownAndIsRefusedWhenNoneIsLeft()
         {
-            var db = Play("1", "B-17Count", "1", "AGMCount", "1", "DBCount", "1");
+            Play("1", "B-17Count", "1", "AGMCount", "1", "DBCount", "1");
             var ui = GameUIController.Instance;
             var b17 = SceneBuilder.Find("B-17");
             var player = PlayerManager.Instance;
@@ -145,7 +138,7 @@ namespace Game.Tests
                 bool on = round == 0;
                 Assert.Equal(on, b17.activeSelf && player.shield.activeSelf && player.squadron.activeSelf && PowerUpManager.Instance.isAGMonline);
                 Assert.Equal(!on, ui.b17BTN.interactable && ui.agmBTN.interactable && ui.divebombBTN.interactable);
-                Assert.Equal("0|0|0|x0|3", db.GetValue("B-17Count") + "|" + db.GetValue("AGMCount") + "|" + db.GetValue("DBCount") + "|" + ui.bSeventeenText.text + "|" + db.GetValue("TotalPowerUpUsed"));
+                Assert.Equal("0|0|0|x0|3", Saved("B-17Count") + "|" + Saved("AGMCount") + "|" + Saved("DBCount") + "|" + ui.bSeventeenText.text + "|" + Saved("TotalPowerUpUsed"));
                 Engine.RunFor(11f);
                 Assert.False(b17.activeSelf || player.shield.activeSelf || player.squadron.activeSelf || PowerUpManager.Instance.isAGMonline);
                 Assert.True(ui.b17BTN.interactable && ui.agmBTN.interactable && ui.divebombBTN.interactable);

@@ -21,11 +21,6 @@ namespace Game.Tests
             return SceneBuilder.Find("StorePanel").GetComponent<StorePanelController>();
         }
 
-        static string Medals()
-        {
-            return DatabaseManager.Instance.GetValue("TotalMedals");
-        }
-
         [Fact]
         public void APurchaseNeedsTheConnectionAndPaymentThenRewardsAndSwitchesAdsOff()
         {
@@ -38,17 +33,20 @@ namespace Game.Tests
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal("Connection failed!", popup.popupMessage.text);
 
+            // The connection check's answer comes in real time: each purchase ends by hiding the loading panel.
             Program.Online();
             store.loadingPanel.SetActive(true);
-            Call("StorePanel", "OnPurchageButtonClicked", "cash2", 2f);
-            Assert.False(store.loadingPanel.activeSelf);
-            Assert.Equal("0", Medals());
+            Call("StorePanel", "OnPurchageButtonClicked", "cash2", 0f);
+            RunUntil(() => !store.loadingPanel.activeSelf);
+            Assert.Equal("0", Saved("TotalMedals"));
             Assert.True(AdManager.Instance.AdsEnabled);
 
             FakeStore.PayNextPurchase();
-            Call("StorePanel", "OnPurchageButtonClicked", "cash2", 1f);
+            store.loadingPanel.SetActive(true);
+            Call("StorePanel", "OnPurchageButtonClicked", "cash2", 0f);
+            RunUntil(() => !store.loadingPanel.activeSelf);
             WWW.HostMap.Remove("www.google.com");
-            Assert.Equal("11000", Medals());
+            Assert.Equal("11000", Saved("TotalMedals"));
             Assert.False(AdManager.Instance.AdsEnabled);
         }
 
@@ -58,7 +56,7 @@ namespace Game.Tests
             OpenStore();
             FakeStore.PayNextPurchase();
             IAP.Instance.BuyButton(0);
-            Assert.Equal("5000", Medals());
+            Assert.Equal("5000", Saved("TotalMedals"));
             Assert.True(AdManager.Instance.AdsEnabled);
 
             for (int i = 1; i < 7; i++)
@@ -66,7 +64,7 @@ namespace Game.Tests
                 FakeStore.PayNextPurchase();
                 IAP.Instance.BuyButton(i);
             }
-            Assert.Equal((5000 + 11000 + 23000 + 40000 + 150000).ToString(), Medals());
+            Assert.Equal((5000 + 11000 + 23000 + 40000 + 150000).ToString(), Saved("TotalMedals"));
             Assert.Equal("true", DatabaseManager.Instance.GetValue("PernamentBoost"));
             IList unlocked = (IList)DatabaseManager.Instance.playerDataDictionary["PilotUnlocked"];
             IList upgrades = (IList)DatabaseManager.Instance.playerDataDictionary["PilotUpgrades"];

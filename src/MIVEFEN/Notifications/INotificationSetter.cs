@@ -11,7 +11,6 @@ namespace MIVEFEN.Notifications
         {
             void Init();
             int GetCurrentStartNotifId();
-            string GetCurrentStartNotifIdString();
             void SetRepeatingNotification(int id, DateTime timeToFire, long millisToRepeat);
             void SetRepeatingNotification(int id, DateTime timeToFire, long millisToRepeat, string status, string title, string content);
             void SetNotification(int id, DateTime timeToFire);
@@ -19,7 +18,7 @@ namespace MIVEFEN.Notifications
             void SetNotification(string id, DateTime timeToFire, string status, string title, string content);
             void SetNotification(global::Notification notification);
             void Remove(int[] id);
-            void RemoveAll(bool clearExisting = true);
+            void RemoveAll(bool clearExisting);
             void SetTileNotificationWP8(string id, DateTime dateTime);
         }
     }

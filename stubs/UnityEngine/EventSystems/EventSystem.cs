@@ -5,8 +5,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public PointerEventData(EventSystem eventSystem) { }
-
         public bool dragging { get; set; }
     }
 }
