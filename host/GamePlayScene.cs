@@ -50,7 +50,7 @@ public static partial class Scenes
         camera.transform.position = new Vector3(0f, 0f, -10f);
         Add<Camera>(camera);
         Add<Rigidbody2D>(camera);
-        Add<FollowCamera>(camera).speed = 0.5f;
+        var follow = Add<FollowCamera>(camera);
         Add<PlayerBulletLimit>(Trigger(Child("BulletLimit", camera), 8f, 14f));
         Trigger(Child("DestroyByBoundary", camera), 8f, 1f).transform.localPosition = new Vector3(0f, 5f, 0f);
         Add<ReturnBulletBack>(Trigger(Child("ReturnBullets", camera), 10f, 1f)).transform.localPosition = new Vector3(0f, -7f, 0f);
@@ -135,7 +135,13 @@ public static partial class Scenes
         power.bSeventeen = b17;
 
         var world = Root("World");
-        Add<MoveWorld>(world).speed = 1f;
+        // The opening animation is not played: its two events start the camera and the world.
+        var opening = Add<StartFollowCamera>(camera);
+        opening.fc = follow;
+        opening.moveWorld = Add<MoveWorld>(world);
+        opening.anim = Add<Animator>(camera);
+        opening.CameraFollowStart();
+        opening.StartWorldMove();
         Add<BGSetUpData>(Root("BGSetUp"));
         // Fixed, as RestartWorld is: a tile that reaches RestartWorld goes two tiles up.
         var top = Root("TopSpawn").transform;
