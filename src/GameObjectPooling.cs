@@ -240,6 +240,9 @@ public class GameObjectPooling : MonoBehaviour
                 Destroy(enemy);
         }
 
+        // TargetScript.TargetEnd lowers totalTargets only after its target is back in the pool.
+        if (totalTargets <= 0)
+            isTargetActive = false;
         if (levelType == LevelType.BombingLevel)
             ui.distanceIndicator.value = (float)ui.targetCounter / requiredTargets;
         else if (enemyTotal > 0)
