@@ -38,11 +38,6 @@ public static partial class Scenes
         player.smoke = Child("smoke", ship, false);
         player.bigSmoke = Child("bigSmoke", ship, false);
         player.targetGun = Child<TargetGun>("TargetGun", ship, false).gameObject;
-        var manager = Add<PlayerManager>(ship);
-        manager.shield = Child("shield", ship, false);
-        manager.squadron = Child("squadron", ship, false);
-        Add<DiveBomb>(manager.squadron);
-        Trigger(manager.squadron, 6f, 10f);
 
         // The edges move with the camera; its Rigidbody2D lets them meet objects that have none.
         var camera = Root("Main Camera");
@@ -60,6 +55,12 @@ public static partial class Scenes
         restart.transform.localPosition = new Vector3(0f, -32f, 0f);
 
         var controller = Root("GameController");
+        // Apart from the ship, which game over switches off, so the power-ups' time runs on.
+        var manager = Add<PlayerManager>(controller);
+        manager.shield = Child("shield", ship, false);
+        manager.squadron = Child("squadron", ship, false);
+        Add<DiveBomb>(manager.squadron);
+        Trigger(manager.squadron, 6f, 10f);
         var bullets = Add<BulletPoolManager>(controller);
         bullets.playerBulletPrefab = Bullet("PlayerBullet", "PlayerLaser", 12f);
         bullets.playerLongBulletPrefab = Bullet("PlayerLongBullet", "PlayerLaser", 12f);

@@ -866,10 +866,10 @@ public class GameUIController : MonoBehaviour
 
     public void NextLevel()
     {
-        // Level 10 is the last one. Past it, the same level is replayed.
-        if (selectedLevel >= 10)
+        // Level 40 is the last one. Past it, the same level is replayed.
+        if (selectedLevel >= 40)
         {
-            selectedLevel = 10;
+            selectedLevel = 40;
         }
         else
         {

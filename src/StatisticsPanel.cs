@@ -29,8 +29,8 @@ public class StatisticsPanel : MonoBehaviour
         // seconds.
         TimeSpan time = TimeSpan.FromDays(Time.time);
         timeFormat.Add(time);
-        // Completion assumes 10 levels: 4 levels unlocked gives (3 * 100) / 10 = 30%.
-        int totalprogress = ((levelunlocked - 1) * 100) / 10;
+        // Completion counts the 40 levels: 15 levels unlocked gives (14 * 100) / 40 = 35%.
+        int totalprogress = ((levelunlocked - 1) * 100) / 40;
         lifeTimeSocreValueText.text = (string)DatabaseManager.Instance.playerDataDictionary["GrandTotalScore"];
         lifeTimeMedalesValueText.text = (string)DatabaseManager.Instance.playerDataDictionary["LifeTimeMedals"];
         TotalEnemyDestoryedValueText.text = (string)DatabaseManager.Instance.playerDataDictionary["TotalEnemyDestroyed"];

@@ -133,6 +133,12 @@ namespace Game.Tests
             Call("GameUI", "NextLevel", null, 1f);
             Assert.Equal("Level 2", UI.levelNoStrip.text);
             Assert.Equal("2", Saved("SelectedLevel"));
+
+            // The game has 40 levels: a win of level 10 goes on to 11.
+            Play("SelectedLevel", "10", "LevelUnlocked", "10");
+            Call("GameUI", "PlayerGameWin", null, 4.5f);
+            Call("GameUI", "NextLevel", null, 1f);
+            Assert.Equal("Level 11", UI.levelNoStrip.text);
         }
 
         [Fact]
@@ -171,7 +177,7 @@ namespace Game.Tests
         public void ReviveIsRefusedWhenMedalsAreShortAndCostsMedalsOrAVideoWhateverEndedTheGame()
         {
             AdManager.Instance.Init();
-            Play("ShowTutorial", "1", "TotalMedals", "400");
+            Play("ShowTutorial", "1", "TotalMedals", "400", "AGMCount", "1");
             ShootDown();
             Call("ReviveNPlay", "ReviveBtnClk");
             Assert.Equal("You don't have enough medals.", UI.popups.popupMessage.text);
@@ -183,6 +189,8 @@ namespace Game.Tests
             Assert.Equal("100", Saved("TotalMedals"));
             Assert.Equal("500", Saved("TotalMedalsSpent"));
 
+            // A shield that is on when the game ends runs out after the revive.
+            Call("GameUI", "OnPwrUpAGMButton");
             PowerUpManager.Instance.waterResource = 0.5f;
             Engine.RunFor(2f);
             Assert.Equal("You ran out of Resources !!!", UI.GameOverReasonText.text);
@@ -193,6 +201,8 @@ namespace Game.Tests
             Assert.False(UI.isGameOver);
             Assert.True(PowerUpManager.Instance.waterResource > 99f);
             Assert.Equal("100", Saved("TotalMedals"));
+            Engine.RunFor(10f);
+            Assert.False(PlayerManager.Instance.shield.activeSelf || PowerUpManager.Instance.isAGMonline);
         }
 
         [Fact]
@@ -220,6 +230,10 @@ namespace Game.Tests
             Assert.True(UI.isGamePause);
             Key(KeyCode.Escape);
             Assert.False(UI.isGamePause || UI.pausePanel.gameObject.activeSelf);
+            // The app sent to the background pauses it.
+            Call("BackgroundPause", "OnApplicationPause");
+            Assert.True(UI.pausePanel.gameObject.activeSelf && UI.isGamePause);
+            Call("PauseMenu", "PauseMenuSelection", 1);
 
             Call("PauseMenu", "PauseMenuSelection", 4, 1f);
             Assert.Equal("3", Saved("SelectedLevel"));

@@ -152,12 +152,12 @@ namespace Game.Tests
         public void StatisticsAndTheDogTagMeterShowTheSavedTotals()
         {
             Load("Menu");
-            Save("GrandTotalScore", "12345", "TotalTimeSpent", "5400", "DogTagLevel", "3", "DogTagValue", "700");
+            Save("GrandTotalScore", "12345", "TotalTimeSpent", "5400", "DogTagLevel", "3", "DogTagValue", "700", "LevelUnlocked", "15");
             Load("Menu");
             Call("MainMenuUI", "SwitchPanel", "StatisticsPanel");
             var stats = Get<StatisticsPanel>("StatisticsPanel");
             var top = Get<TopPanel>("TopPanel");
-            Assert.Equal(new[] { "12345", "1:30", "3", "1800" }, new[] { stats.lifeTimeSocreValueText.text, stats.TotalTimeSpendText.text, top.currentLevelText.text, top.nextLevelPointText.text });
+            Assert.Equal(new[] { "12345", "1:30", "35%", "3", "1800" }, new[] { stats.lifeTimeSocreValueText.text, stats.TotalTimeSpendText.text, stats.LevelCompletion.text, top.currentLevelText.text, top.nextLevelPointText.text });
             Assert.Equal(0.28f, top.dogTagMeterFillBar.fillAmount, 3);
         }
 
