@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plug-in (GooglePlayGames; the sign-in service is not here):
-// Activate does nothing; sign-in goes through UnityEngine's Social, which answers false.
+// Activate does nothing; sign-in goes through UnityEngine's Social, which signs a local player in.
 namespace GooglePlayGames
 {
     public class PlayGamesPlatform

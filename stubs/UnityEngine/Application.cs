@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Application and its enums (the engine is not here): persistentDataPath is a setting
 // that the host and tests change; the network is always reachable (hosts are mapped in WWW.HostMap); OpenURL is
-// only recorded.
+// recorded and printed (Debug.Log), nothing is opened.
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -38,6 +38,10 @@ namespace UnityEngine
         /// The last URL given to OpenURL (nothing is opened).
         public static string LastOpenedURL { get; private set; }
 
-        public static void OpenURL(string url) => LastOpenedURL = url;
+        public static void OpenURL(string url)
+        {
+            LastOpenedURL = url;
+            Debug.Log("Opened URL " + url);
+        }
     }
 }

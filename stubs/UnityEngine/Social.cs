@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Social and UnityEngine.SocialPlatforms (sign-in service, not here): sign-in and
-// score reports answer false at once.
+// Stand-in for UnityEngine's Social and UnityEngine.SocialPlatforms (sign-in service, not here): a local player
+// signs in at once; the leaderboard and score reports are printed (Debug.Log) instead of sent.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -17,18 +17,26 @@ namespace UnityEngine
     {
         public static ILocalUser localUser { get; } = new LocalUser();
 
+        /// How often the leaderboard was opened.
+        public static int LeaderboardsShown { get; private set; }
+
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            callback(false);
+            Debug.Log("Score " + score + " reported to " + board);
+            callback(true);
         }
 
-        public static void ShowLeaderboardUI() { }
+        public static void ShowLeaderboardUI()
+        {
+            LeaderboardsShown++;
+            Debug.Log("Leaderboard opened");
+        }
 
         sealed class LocalUser : ILocalUser
         {
             public void Authenticate(Action<bool> callback)
             {
-                callback(false);
+                callback(true);
             }
         }
     }

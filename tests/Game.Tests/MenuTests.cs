@@ -192,14 +192,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LeaderboardAndSharesWaitForASignInThatFails()
+        public void LeaderboardAndSharesOpenAfterSigningIn()
         {
             Load("Menu");
-            string opened = Application.LastOpenedURL;
+            int shown = Social.LeaderboardsShown;
             Call("MainMenuUI", "ShowLeaderBoard");
+            Assert.Equal(shown + 1, Social.LeaderboardsShown);
+            string gameLink = Uri.EscapeDataString("https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier);
             SocialManager.Instance.CheckNCallFunction(SocialManager.ActionType.FaceBookShare);
+            Assert.Equal("https://www.facebook.com/sharer/sharer.php?u=" + gameLink, Application.LastOpenedURL);
             SocialManager.Instance.CheckNCallFunction(SocialManager.ActionType.GooglePlusShare);
-            Assert.Equal(opened, Application.LastOpenedURL);
+            Assert.Equal("https://plus.google.com/share?url=" + gameLink, Application.LastOpenedURL);
         }
 
         [Fact]
