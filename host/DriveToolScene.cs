@@ -1,28 +1,21 @@
-using System;
-using System.IO;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using GoogleDriveStandIn;
 using MIVEFEN.GoogleDriveAccess.UI;
 using UnityEngine;
 using static SceneBuilder;
 
 /// <summary>
-/// The Google Drive TSV tool's screen, and the local stand-in for the Google servers it reaches.
+/// The Google Drive TSV tool's screen.
 /// </summary>
 public static class DriveToolScene
 {
     /// <summary>
     /// Control (the auth button), TSVFileItemList with its row prefab, and LoggerUI. The singletons
-    /// (TSVManager, AuthManager, Requester) make themselves when first used. The stand-in server
-    /// serves the level table as the "leveltable" sheet that tsvcfg.json names.
+    /// (TSVManager, AuthManager, Requester) make themselves when first used; the local stand-in for
+    /// the Google servers starts with the scene.
     /// </summary>
     public static void Build()
     {
-        string folder = System.IO.Path.Combine(Application.persistentDataPath, "DriveStandIn");
-        Directory.CreateDirectory(folder);
-        File.WriteAllText(System.IO.Path.Combine(folder, "leveltable.tsv"), Resources.Load<TextAsset>("DataLists/LevelTable").text.TrimEnd().Replace(',', '\t'));
-        StartLocalServer(folder);
+        DriveServer.Start();
 
         var ui = Root("DriveTool");
         Child<Control>("Control", ui);
@@ -33,25 +26,6 @@ public static class DriveToolScene
         Child<LoggerUI>("LoggerUI", ui);
         ui.AddComponent<RealTimeFrames>();
         Finish();
-    }
-
-    /// <summary>
-    /// Makes a service-account key (PKCS#12, password "notasecret") where jwtParams' keyPath names
-    /// it, and serves the folder's TSV files to tokens signed with it. Nothing of it is committed.
-    /// </summary>
-    static void StartLocalServer(string folder)
-    {
-        using (RSA rsa = RSA.Create(2048))
-        {
-            var request = new CertificateRequest("CN=drive-stand-in", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            using (X509Certificate2 cert = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1)))
-            {
-                string dir = System.IO.Path.Combine(Resources.RootPath, "AuthParams");
-                Directory.CreateDirectory(dir);
-                File.WriteAllBytes(System.IO.Path.Combine(dir, "key.bytes"), cert.Export(X509ContentType.Pkcs12, "notasecret"));
-            }
-            DriveServer.Start(folder, rsa.ExportSubjectPublicKeyInfoPem());
-        }
     }
 }
 

@@ -1,10 +1,8 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
+using ConnectionCheckStandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -142,20 +140,12 @@ public static class Program
     }
 
     /// <summary>
-    /// The host the store's connection check asks (www.google.com) answers an empty page from a
-    /// server on 127.0.0.1; frames then take real time, as on a device, so the answer arrives.
+    /// Starts the stand-in for the host the store's connection check asks (stubs/ConnectionCheck);
+    /// frames then take real time, as on a device, so the answer arrives.
     /// </summary>
     public static void Online()
     {
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        var server = new HttpListener();
-        server.Prefixes.Add(url);
-        server.Start();
-        new Thread(() => { while (true) server.GetContext().Response.Close(); }) { IsBackground = true }.Start();
-        WWW.HostMap["www.google.com"] = url;
+        ConnectionCheckServer.Start();
         var clock = new GameObject("RealTimeFrames");
         clock.AddComponent<RealTimeFrames>();
         UnityEngine.Object.DontDestroyOnLoad(clock);

@@ -1,8 +1,8 @@
 // Stand-in for the Google OAuth and Drive endpoints that the GoogleDriveAccess scripts call, which can't be had here:
-// a small HTTP server on 127.0.0.1 that WWW.HostMap points the code's hosts at. The token endpoint takes the signed
-// JWT grant (checked against the service account's public key) and issues access tokens; the Drive v2 file list
-// and the spreadsheet export serve the *.tsv files of one folder (id = file name without ".tsv") to bearers of a
-// valid token.
+// a small HTTP server on 127.0.0.1 that WWW.HostMap points the code's hosts at. When it starts it makes the service
+// account's key where the scripts load it and puts the level table in its folder as a sheet. The token endpoint
+// takes the signed JWT grant (checked against that key) and issues access tokens; the Drive v2 file list and the
+// spreadsheet export serve the *.tsv files of the folder (id = file name without ".tsv") to bearers of a valid token.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +10,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
@@ -24,17 +25,27 @@ namespace GoogleDriveStandIn
 
         static HttpListener listener;
         static string tsvFolder;
-        static RSA publicKey;
+        static RSA key;
         static readonly Dictionary<string, DateTime> tokens = new Dictionary<string, DateTime>();
 
-        /// Serves the folder's *.tsv files; publicKeyPem is the PEM public key of the key pair that signs the JWTs.
-        /// The server's base URL is set in WWW.HostMap for the hosts the code names.
-        public static void Start(string folder, string publicKeyPem)
+        /// Serves the level table as the "leveltable" sheet that tsvcfg.json names, from the folder DriveStandIn under
+        /// Application.persistentDataPath, to tokens signed with a new service-account key (PKCS#12, password
+        /// "notasecret") written where jwtParams' keyPath names it; none is shipped. The server's base URL is set in
+        /// WWW.HostMap for the hosts the code names.
+        public static void Start()
         {
             Stop();
-            tsvFolder = folder;
-            publicKey = RSA.Create();
-            publicKey.ImportFromPem(publicKeyPem);
+            tsvFolder = Path.Combine(Application.persistentDataPath, "DriveStandIn");
+            Directory.CreateDirectory(tsvFolder);
+            File.WriteAllText(Path.Combine(tsvFolder, "leveltable.tsv"), Resources.Load<TextAsset>("DataLists/LevelTable").text.TrimEnd().Replace(',', '\t'));
+            key = RSA.Create(2048);
+            var request = new CertificateRequest("CN=drive-stand-in", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            using (X509Certificate2 cert = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1)))
+            {
+                string dir = Path.Combine(Resources.RootPath, "AuthParams");
+                Directory.CreateDirectory(dir);
+                File.WriteAllBytes(Path.Combine(dir, "key.bytes"), cert.Export(X509ContentType.Pkcs12, "notasecret"));
+            }
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -155,7 +166,7 @@ namespace GoogleDriveStandIn
             using var claims = JsonDocument.Parse(FromBase64Url(parts[1]));
             byte[] signed = Encoding.ASCII.GetBytes(parts[0] + "." + parts[1]);
             if (header.RootElement.GetProperty("alg").GetString() != "RS256"
-                || !publicKey.VerifyData(signed, FromBase64Url(parts[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
+                || !key.VerifyData(signed, FromBase64Url(parts[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
                 return Error("invalid_grant", "Invalid JWT Signature.");
 
             JsonElement claim = claims.RootElement;

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's WWW and WWWForm (the engine is not here): real HTTP over HttpClient, done
-// asynchronously while frames run. No run reaches the internet: a URL's host must be a key of HostMap, whose value
-// (e.g. "http://127.0.0.1:5123") replaces the scheme, host and port; any other host fails at once. Requests time out
-// after 10 s.
+// asynchronously while frames run and, as in Unity, done no earlier than the frame after it was made. No run
+// reaches the internet: a URL's host must be a key of HostMap, whose value (e.g. "http://127.0.0.1:5123") replaces
+// the scheme, host and port; any other host fails at once. Requests time out after 10 s.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -36,6 +36,7 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 
         volatile bool done;
+        readonly int frame = Time.frameCount;
         byte[] result;
         string failure;
 
@@ -85,13 +86,13 @@ namespace UnityEngine
             done = true;
         }
 
-        public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public int bytesDownloaded { get { return done && result != null ? result.Length : 0; } }
-        public string text { get { return done && result != null ? Encoding.UTF8.GetString(result) : ""; } }
-        public string error { get { return done ? failure : null; } }
+        public bool isDone { get { return done && Time.frameCount > frame; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public int bytesDownloaded { get { return isDone && result != null ? result.Length : 0; } }
+        public string text { get { return isDone && result != null ? Encoding.UTF8.GetString(result) : ""; } }
+        public string error { get { return isDone ? failure : null; } }
 
-        public override bool keepWaiting { get { return !done; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
         /// The request, if still running, runs to its end unread.
         public void Dispose()

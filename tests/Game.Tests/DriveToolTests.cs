@@ -31,11 +31,18 @@ namespace Game.Tests
                 Assert.Equal(40, data.Count);
                 Assert.StartsWith("[1,Pattern1,", data[0].DebugValsString());
 
-                // A sheet the server no longer has: 404, Error.
+                // A sheet the server no longer has: 404, Error, reported once.
                 File.Delete(Path.Combine(dataPath, "DriveStandIn", "leveltable.tsv"));
+                var log = new StringWriter();
+                System.Console.SetError(log);
+                Debug.Quiet = false;
                 Call("TSVFileItem(Clone)", "RefreshAction", seconds: 0);
                 RunUntil(() => file.status != FileUpdateStatus.Working);
+                Engine.RunFor(1f);
+                Debug.Quiet = true;
+                System.Console.SetError(new StreamWriter(System.Console.OpenStandardError()) { AutoFlush = true });
                 Assert.Equal(FileUpdateStatus.Error, file.status);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "Downloading leveltable failed: 404"));
 
                 Call("TSVFileItemList", "ClearCache", seconds: 0);
                 Assert.Empty(Directory.GetFileSystemEntries(TSVManager.ExternalTSVPath));

@@ -8,10 +8,12 @@ namespace Game.Tests
 {
     public class StoreTests : GameTest
     {
+        static readonly FieldInfo storeController = typeof(IAP).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static);
+
         public StoreTests()
         {
             // A new start has no billing connection yet (the static outlives Engine.Reset).
-            typeof(IAP).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            storeController.SetValue(null, null);
         }
 
         static StorePanelController OpenStore()
@@ -81,7 +83,8 @@ namespace Game.Tests
         {
             StorePanelController store = OpenStore();
             store.loadingPanel.SetActive(true);
-            var pilots = new Product(new ProductDefinition("com.telrodor.and.best_sky_shmup.iap.pilots", ProductType.NonConsumable));
+            // The all-pilots product of the store that IAP initialised.
+            Product pilots = ((IStoreController)storeController.GetValue(null)).products.all[6];
             pilots.receipt = "{\"Store\":\"GooglePlay\",\"TransactionID\":\"forged\",\"Payload\":\"{}\",\"productId\":\"" + pilots.definition.id + "\",\"IssuedBy\":\"" + FakeStore.Issuer + "\"}";
 
             Assert.Equal(PurchaseProcessingResult.Complete, IAP.Instance.ProcessPurchase(new PurchaseEventArgs(pilots)));
