@@ -50,7 +50,12 @@ namespace GoogleMobileAds.Api
             if (loaded)
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
             else
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                Fail("No fill");
+        }
+
+        protected void Fail(string message)
+        {
+            OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = message });
         }
 
         public bool IsLoaded()
@@ -64,15 +69,21 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    /// Single-use, as the SDK's: once shown, it loads no other ad.
     public class InterstitialAd : AdBase
     {
+        bool shown;
+
         public InterstitialAd(string adUnitId)
         {
         }
 
         public void LoadAd(AdRequest request)
         {
-            Load();
+            if (shown)
+                Fail("Interstitial object has been used");
+            else
+                Load();
         }
 
         public void Show()
@@ -80,7 +91,12 @@ namespace GoogleMobileAds.Api
             if (!loaded)
                 return;
             loaded = false;
+            shown = true;
             Close();
+        }
+
+        public void Destroy()
+        {
         }
     }
 

@@ -174,6 +174,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheInGameAdIsShownAgainTwoGamesAfterTheFirst()
+        {
+            AdManager.Instance.Init();
+            AdManager.Instance.Init();
+            int ads = 0;
+            System.Action closed = () => ads++;
+            AdManager.InterstitialClosedEvent += closed;
+            for (int games = 1; games <= 2; games++)
+            {
+                for (int i = 0; i < games; i++)
+                {
+                    Play("ShowTutorial", "1");
+                }
+                Call("GameUI", "PauseGame");
+                Call("PauseMenu", "PauseMenuSelection", 3, 5f);
+            }
+            AdManager.InterstitialClosedEvent -= closed;
+            Assert.True(SceneManager.GetActiveScene().name == "Menu" && ads == 2);
+        }
+
+        [Fact]
         public void ReviveIsRefusedWhenMedalsAreShortAndCostsMedalsOrAVideoWhateverEndedTheGame()
         {
             AdManager.Instance.Init();

@@ -22,6 +22,7 @@ namespace MIVEFEN.Ads.Wrappers
 
 		private bool initialized = false;
 		private bool isLoading;
+		private bool used;
 
 		#region Queue logic
 
@@ -94,6 +95,19 @@ namespace MIVEFEN.Ads.Wrappers
 			if (!IsLoaded () && !IsLoading ())
 			{
 				isLoading = true;
+
+				// The SDK's interstitial is single-use: once one has been shown and closed, a new one
+				// takes its place for the next load.
+				if (used)
+				{
+					placement.Destroy ();
+					placement = new InterstitialAd (id);
+					placement.OnAdLoaded += OnAdLoaded;
+					placement.OnAdFailedToLoad += OnAdFailedToLoad;
+					placement.OnAdClosed += OnAdClosed;
+					used = false;
+				}
+
 				AdRequest.Builder requestBuilder = new AdRequest.Builder ();
 
 				if (AdHelper.testModeEnabled)
@@ -112,6 +126,8 @@ namespace MIVEFEN.Ads.Wrappers
 
 		void OnAdClosed (object sender, EventArgs e)
 		{
+			used = true;
+
 			// Nothing is queued if no handler is subscribed when the SDK event fires.
 			if (AdClosedEvent != null)
 			{
