@@ -37,9 +37,11 @@ public class UniversalCoroutine {
     }
 
     public void Stop() {
-        // The check skips stopping once the anchor has been destroyed.
+        // The check skips stopping once the anchor has been destroyed. The routine runs as its own
+        // coroutine, so it is stopped along with the proxy.
         if(coro != null && anchorBehaviour) {
             anchorBehaviour.StopCoroutine(coro);
+            anchorBehaviour.StopCoroutine(routine);
         }
      }
 

@@ -20,16 +20,20 @@ namespace Game.Tests
 
                 var item = UnityEngine.Object.FindObjectsOfType<TSVFileItem>()[0];
                 TSVFile file = TSVManager.Instance.Files["leveltable"];
+                // A cell with a comma, and a column name repeated with a space after it.
+                string sheet = Path.Combine(dataPath, "DriveStandIn", "leveltable.tsv");
+                File.WriteAllText(sheet, File.ReadAllText(sheet).Replace("\tPlayerPlaneHP", "\tPlayerPlaneHP\tlevel ").Replace("Pattern1", "Pattern1, Pattern2"));
                 Call("TSVFileItem(Clone)", "RefreshAction", seconds: 0);
                 RunUntil(() => file.status != FileUpdateStatus.Working);
                 Assert.Equal(FileUpdateStatus.Ready, file.status);
                 string saved = TSVManager.ExternalTSVPath + "leveltable.csv";
                 Assert.True(File.Exists(saved));
                 Assert.NotEqual("Never", item.lastModifiedDateDisplay.text);
-                // The sheet is saved with commas, so each row loads back as one column.
+                // The sheet loads back in its columns; the first of the repeated names keeps its value.
                 TSVData data = TSVManager.Instance.LoadTSV("leveltable");
                 Assert.Equal(40, data.Count);
-                Assert.StartsWith("[1,Pattern1,", data[0].DebugValsString());
+                Assert.Equal("Pattern1, Pattern2", data[0]["pattern_1"]);
+                Assert.Equal("1", data[0]["level"]);
 
                 // A sheet the server no longer has: 404, Error, reported once.
                 File.Delete(Path.Combine(dataPath, "DriveStandIn", "leveltable.tsv"));
@@ -46,6 +50,14 @@ namespace Game.Tests
 
                 Call("TSVFileItemList", "ClearCache", seconds: 0);
                 Assert.Empty(Directory.GetFileSystemEntries(TSVManager.ExternalTSVPath));
+
+                // A forced reauth half-way through the token's hour: the old token's expiry no longer clears the new one.
+                Engine.Step(1800f);
+                Call("Control", "AuthAction", seconds: 0);
+                RunUntil(() => AuthManager.Instance.IsTokenValid());
+                Engine.Step(1900f);
+                Engine.Step();
+                Assert.True(AuthManager.Instance.IsTokenValid());
             }
             finally
             {

@@ -197,6 +197,7 @@ namespace MIVEFEN.GoogleDriveAccess
                 Debug.LogError(GetTag() + "Auth failed:\n" + www.error);
                 Status = AuthStatus.AuthFailed;
                 AuthFailureReason = "WWW error:\n" + www.error;
+                www.Dispose();
                 yield break;
             }
 
@@ -225,6 +226,7 @@ namespace MIVEFEN.GoogleDriveAccess
                 Status = AuthStatus.AuthFailed;
                 AuthFailureReason = "No token returned:\n"+www.text;
             }
+            www.Dispose();
         }
 
         void StartTokenInvalidation()

@@ -139,7 +139,7 @@ namespace MIVEFEN.GoogleDriveAccess
         public static bool ClearDirectory(string path)
         {
             DirectoryInfo directory = new DirectoryInfo(path);
-            if (directory != null)
+            if (directory.Exists)
             {
                 foreach (FileInfo file in directory.GetFiles()) { file.Delete(); }
 

@@ -33,7 +33,7 @@ namespace MIVEFEN.GoogleDriveAccess {
 
             while(!www.isDone) {
                 if(OnProgressChange != null) {
-                    OnProgressChange(www.bytesDownloaded);
+                    OnProgressChange(www.progress);
                 }
 
                 yield return null;
@@ -50,6 +50,7 @@ namespace MIVEFEN.GoogleDriveAccess {
                 if(OnFailure != null) {
                     OnFailure(www.error);
                 }
+                www.Dispose();
                 Finish();
             } else {
                 if(logsEnabled) {
@@ -59,6 +60,7 @@ namespace MIVEFEN.GoogleDriveAccess {
                 if(OnComplete != null) {
                     OnComplete(www.text);
                 }
+                www.Dispose();
                 Finish();
             }
         }

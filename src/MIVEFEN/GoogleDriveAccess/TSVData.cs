@@ -172,8 +172,9 @@ namespace MIVEFEN.GoogleDriveAccess {
                         var descriptor = descriptors[columnIndex];
 						// Columns with an empty name are left out of every row.
 						if(string.IsNullOrEmpty(descriptor)) continue;
-						// An exactly repeated name keeps the first column's value.
-						if(rowData.ContainsKey(descriptor)) {
+						// A repeated name, also one that differs only by surrounding whitespace, keeps
+						// the first column's value.
+						if(rowData.ContainsKey(descriptor.Trim())) {
 							Debug.LogWarning(GetTag() + "Duplicate descriptor: " + descriptor);
 						} else {
 							// The name is stored trimmed, while the value is stored as read.

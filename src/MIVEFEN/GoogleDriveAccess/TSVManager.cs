@@ -54,7 +54,8 @@ namespace MIVEFEN.GoogleDriveAccess {
             // Outside the editor, downloads are always written to the external folder.
             bool external = !FileHelper.IsEditor();
             string[] rows = tsvText.Split(newlineChars, System.StringSplitOptions.None);
-			string[] result = rows.Select(row => string.Join(",", row.Split('\t'))).ToArray();
+			// Cells stay tab-separated, as LoadTSV reads them back; a comma in a cell is plain text.
+			string[] result = rows.Select(row => string.Join("\t", row.Split('\t'))).ToArray();
 			string tsvString = string.Join("\n", result);
 			FileHelper.WriteAllText(GetTSVPath(internalName, external), tsvString);
 			Files[internalName].modifiedDate = System.DateTime.Now;
