@@ -129,6 +129,7 @@ namespace MIVEFEN
 							string textFile = data.text;
 
 							ParseData (textFile);
+							scroll.gameObject.SetActive (true);
 							errorTextObject.text = textErrorConnection;
 							Debug.Log ("[PrivacyPolicy] : Error: " + textErrorConnection);
 						}
@@ -168,6 +169,7 @@ namespace MIVEFEN
 					} else {
 						callback (true);
 					}
+					www.Dispose ();
 				}
 
 				private void DownloadData ()
@@ -214,6 +216,7 @@ namespace MIVEFEN
 					} else {
 						callback (www.text, false);
 					}
+					www.Dispose ();
 
 				}
 

@@ -119,6 +119,8 @@ namespace MIVEFEN.Networking
 
 		public void Close ()
 		{
+			// Wakes a blocked Dequeue, which then returns null.
+			_shutdownHandle.Set ();
 			_waitHandle.Reset ();
 			Dispose (true);
 			GC.SuppressFinalize (this);

@@ -55,9 +55,9 @@ namespace MIVEFEN.Rater.Controller
                     break;
 
                 case ConditionOperator.LessThan:
-                    // Checks for exactly -1; a CompareTo returning another negative number reads
-                    // as not less.
-                    conditionEvaluator = () => gameValueGetter().CompareTo(targetValueGetter()) == -1;
+                    // Any negative CompareTo reads as less; small types and char may return other
+                    // numbers than -1.
+                    conditionEvaluator = () => gameValueGetter().CompareTo(targetValueGetter()) < 0;
                     break;
 
                 case ConditionOperator.LEqualThan:
@@ -65,8 +65,8 @@ namespace MIVEFEN.Rater.Controller
                     break;
 
                 case ConditionOperator.GreaterThan:
-                    // Checks for exactly 1, as for LessThan.
-                    conditionEvaluator = () => gameValueGetter().CompareTo(targetValueGetter()) == 1;
+                    // Any positive CompareTo, as for LessThan.
+                    conditionEvaluator = () => gameValueGetter().CompareTo(targetValueGetter()) > 0;
                     break;
 
                 case ConditionOperator.GEqualThan:
