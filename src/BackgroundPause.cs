@@ -39,9 +39,8 @@ public class BackgroundPause : MonoBehaviour {
 
     void Update() {
         
-        // Escape and Menu act once per press; Home is read with GetKey and acts on every frame it
-        // is held.
-        if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu) || Input.GetKey(KeyCode.Home)) {
+        // Escape, Menu and Home act once per press.
+        if(Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Menu) || Input.GetKeyDown(KeyCode.Home)) {
             if(!DatabaseManager.Instance.isTutorialRunning) {
                 if(GameUIController.Instance.isGamePause == false) {
                     PauseGame();
@@ -77,11 +76,11 @@ public class BackgroundPause : MonoBehaviour {
                     GameTutorialController.nextButton(4);
                 }
                 // Both bombing prompts are checked; each one ends the tutorial and destroys
-                // itself.
-                if(BombingTutorialFirst.gameObject.activeSelf) {
+                // itself, so a destroyed one is skipped.
+                if(BombingTutorialFirst && BombingTutorialFirst.gameObject.activeSelf) {
                     BombingTutorialFirst.TapTpContinueButton(1);
                 }
-                if(BombingTutorialSecond.gameObject.activeSelf) {
+                if(BombingTutorialSecond && BombingTutorialSecond.gameObject.activeSelf) {
                     BombingTutorialSecond.TapTpContinueButton(2);
                 }
             }

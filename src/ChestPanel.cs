@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -32,7 +33,9 @@ public class ChestPanel : MonoBehaviour
 		// with ToString in SelectChest.
 		DateTime t = Convert.ToDateTime(nextTime);
 		Debug.Log (t);
-		if (DateTime.Now >= t) {
+		// The chests can be opened only once the saved time has passed.
+		canOpenChest = DateTime.Now >= t;
+		if (canOpenChest) {
 			Debug.Log ("User can open chest");
 		} 
 		else 
@@ -61,7 +64,9 @@ public class ChestPanel : MonoBehaviour
 		// four entries.
 		int[] chestPos = { -165, -55, 55, 165 };
 		for (int i = 0; i < 4; i++) {
-			chests [i].enabled = true;
+			// Ends the shake chain left from a visit that picked no chest.
+			chests [i].transform.DOKill ();
+			chests [i].enabled = canOpenChest;
 
 			chests [i].image.sprite = chestImages [0];
 
@@ -113,15 +118,15 @@ public class ChestPanel : MonoBehaviour
 		int rand = Random.Range (100, 400);
 		// Factor is read from the balance table's daily_reward_factor column at the row named by
 		// the player's unlocked level.
-		float factor = float.Parse (BalanceChanger.Instance.data_str [CSVReader.GetIndexOfColumnByName (BalanceChanger.Instance.data_str , "daily_reward_factor"), CSVReader.GetIndexOfRowByName (BalanceChanger.Instance.data_str ,(string)DatabaseManager.Instance.playerDataDictionary ["LevelUnlocked"])]);
+		float factor = float.Parse (BalanceChanger.Instance.data_str [CSVReader.GetIndexOfColumnByName (BalanceChanger.Instance.data_str , "daily_reward_factor"), CSVReader.GetIndexOfRowByName (BalanceChanger.Instance.data_str ,(string)DatabaseManager.Instance.playerDataDictionary ["LevelUnlocked"])], CultureInfo.InvariantCulture);
 		Debug.Log ("Rand money: " + rand + " * factor: " + factor);
 		rand = (int)(rand * factor);
 		Debug.Log ("Rand money * factor: " + rand);
 
 		winText.text = "You won:\n";
 		winText.alignment = TextAnchor.UpperCenter;
-		// Appends to the existing text, so each reward line adds to what the label already holds.
-		winTextRewards.text =winTextRewards.text + rand.ToString () + " x\n";
+		// The medal line replaces an earlier visit's rewards; the power-up line is appended below.
+		winTextRewards.text = rand.ToString () + " x\n";
 		coinImageToActivate.SetActive (true);
 		int totalMedals = int.Parse ((string)DatabaseManager.Instance.playerDataDictionary ["TotalMedals"]);
 		int lifetimeMedals = int.Parse ((string)DatabaseManager.Instance.playerDataDictionary ["LifeTimeMedals"]);

@@ -31,8 +31,7 @@ public class GameTutorial : MonoBehaviour
 
     void MoveFingerAway()
     {
-        // The new x is worked out from the world position but applied as a local position.
-        finger.DOLocalMoveX(finger.position.x - 50, 0.5f).SetEase(Ease.Linear).OnComplete(MoveFinger);
+        finger.DOLocalMoveX(finger.localPosition.x - 50, 0.5f).SetEase(Ease.Linear).OnComplete(MoveFinger);
     }
 
     /// <summary>

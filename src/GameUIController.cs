@@ -287,7 +287,7 @@ public class GameUIController : MonoBehaviour
         ShowLevelInPauseMenu(selectedLevel);
 
         moneyTextFade.color = new Color(moneyTextFade.color.r, moneyTextFade.color.g, moneyTextFade.color.b, 0);
-        scoreTextFade.color = new Color(moneyTextFade.color.r, moneyTextFade.color.g, moneyTextFade.color.b, 0);
+        scoreTextFade.color = new Color(scoreTextFade.color.r, scoreTextFade.color.g, scoreTextFade.color.b, 0);
 
         //Save start scale and color as scoreText will be scaled up on update score function
         scoreTextStartScale = scoreText.transform.localScale;
@@ -555,6 +555,8 @@ public class GameUIController : MonoBehaviour
         AdManager.RewardedVideoClosedEvent += multiplyMedals;
         if (AdManager.Instance.TryShowRewardedVideo())
             raycaster.enabled = false;
+        else
+            AdManager.RewardedVideoClosedEvent -= multiplyMedals;
     }
     
 

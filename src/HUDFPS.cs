@@ -24,9 +24,9 @@ public class HUDFPS : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Dividing timeScale by deltaTime gives an instantaneous rate; at timeScale 0 this adds
-        // zero, so a paused game reads 0 FPS.
-        accum += Time.timeScale / Time.deltaTime;
+        // Dividing timeScale by deltaTime gives an instantaneous rate; at timeScale 0 deltaTime is
+        // zero too, so zero is added and a paused game reads 0 FPS.
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         // Interval ended - update GUI text and start new interval

@@ -58,8 +58,8 @@ public class LoadingProgressBar : MonoBehaviour
     {
         Instance = this;
         AdManager.Instance.Init();
-        // Removing first keeps the handler from being attached twice when the object is
-        // re-created.
+        // Removing first keeps this object's handler from being attached twice; OnDestroy
+        // removes it when the object goes.
         MIVEFEN.Other.Info.PrivacyPolicy.onClosed -= OnPrivacyPolicyClosed;
         MIVEFEN.Other.Info.PrivacyPolicy.onClosed += OnPrivacyPolicyClosed;
     }
@@ -67,6 +67,12 @@ public class LoadingProgressBar : MonoBehaviour
     void OnPrivacyPolicyClosed(bool b)
     {
         privacyPolicyClosed = true;
+        MIVEFEN.Other.Info.PrivacyPolicy.onClosed -= OnPrivacyPolicyClosed;
+    }
+
+    void OnDestroy()
+    {
+        // Outside the splash screen the policy never closes, so the handler goes with the object.
         MIVEFEN.Other.Info.PrivacyPolicy.onClosed -= OnPrivacyPolicyClosed;
     }
 

@@ -120,6 +120,11 @@ public class MainMenuUIController : MonoBehaviour
             // a reward.
             raycaster.enabled = false;
         }
+        else
+        {
+            // No video showed, so no close will come to remove the handler.
+            AdManager.RewardedVideoClosedEvent -= AddMedals;
+        }
     }
 
     IEnumerator CheckRewardedAd()
@@ -157,6 +162,9 @@ public class MainMenuUIController : MonoBehaviour
         // Showing the panel already on top does nothing, so repeated taps do not stack it twice.
         if (goBackStack.Peek() != panelToShow)
         {
+            // A hide still sliding this panel away ends first, so its completion cannot hide the
+            // panel shown again.
+            panelToShow.transform.DOKill(true);
             panelToShow.SetActive(true);
             if (playAnimations && panelToShow.name != "MAPPanel" && panelToShow.name != "SelectPilotPanel")
             {

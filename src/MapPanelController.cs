@@ -193,6 +193,7 @@ public class MapPanelController : MonoBehaviour
     public void SelectLevel(int levelNo)
     {
 
+        selectedLevel = levelNo;
         // The tier follows the map being viewed, not the map the level belongs to.
         TierChanger.tier = currMap;
 

@@ -51,8 +51,9 @@ public class ReviveNPlay : MonoBehaviour
             GameUIController.Instance.popupType = GameUIController.PopupType.NonSelectionType;
             GameUIController.Instance.popups.popupMessage.text = "You don't have enough medals.";
             GameUIController.Instance.popups.gameObject.SetActive(true);
-            // A listener is added on every failed attempt, so repeated failures stack handlers on
-            // the yes button.
+            // Earlier listeners are cleared, so repeated failures leave one handler on the yes
+            // button.
+            GameUIController.Instance.popups.yesButton.onClick.RemoveAllListeners();
             GameUIController.Instance.popups.yesButton.onClick.AddListener(() => { GameUIController.Instance.popups.yesButtonCLK(); });
         }
     }
@@ -68,6 +69,11 @@ public class ReviveNPlay : MonoBehaviour
         if (AdManager.Instance.TryShowRewardedVideo())
         {
             raycaster.enabled = false;
+        }
+        else
+        {
+            // No video showed, so no close will come to remove the handler.
+            MIVEFEN.Ads.AdManagerBase<AdManager>.RewardedVideoClosedEvent -= ReviveAfterVideoAdAndDestroyCaller;
         }
     }
 

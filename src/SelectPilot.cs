@@ -94,6 +94,7 @@ public class SelectPilot : MonoBehaviour
             bool isTrue = bool.Parse(System.Convert.ToString(pilotUnlockedSave[i]));
             if (isTrue)
             {
+                pilotLocks[i].SetActive(false);
                 btn_pilotLvlReq[i].gameObject.SetActive(false);
             }
             else
@@ -145,6 +146,7 @@ public class SelectPilot : MonoBehaviour
 
             unlockButton.gameObject.SetActive(false);
             grayLock.gameObject.SetActive(false);
+            unlockFx.gameObject.SetActive(false);
             upgradeButton.gameObject.SetActive(true);
 
             btn_pilotLvlReq[pilotNumber].gameObject.SetActive(false);
@@ -279,6 +281,7 @@ public class SelectPilot : MonoBehaviour
                 // The gray lock shows either way, but without meeting both requirements the unlock
                 // button stays disabled.
                 grayLock.gameObject.SetActive(true);
+                unlockFx.gameObject.SetActive(false);
                 unlockButton.enabled = false;
             }
         }

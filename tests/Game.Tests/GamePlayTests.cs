@@ -206,6 +206,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReviveVideoThatCouldNotShowIsNotPlayedByALaterVideo()
+        {
+            Play("ShowTutorial", "1");
+            ShootDown();
+            // No video has loaded yet: the offer does nothing.
+            Call("ReviveNPlay", "ShowAdToReviveDestroyCaller", SceneBuilder.Find("WatchAdCounter"));
+            AdManager.Instance.Init();
+            Call("GameUI", "GameOverShowResult");
+            Call("GameUI", "DoubleMedalsOnce", false, 2f);
+            Assert.True(UI.x2MedalsTextLost.activeSelf && UI.gameOverPanel.activeSelf && UI.isGameOver);
+        }
+
+        [Fact]
         public void TheTutorialPagesThenPauseResumeBackgroundPauseAndReplay()
         {
             Play("SelectedLevel", "4", "LevelUnlocked", "4");

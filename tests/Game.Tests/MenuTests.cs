@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -108,6 +109,7 @@ namespace Game.Tests
             Call("SelectPilotPanel", "UpgradePilotNew");
             Yes();
             Assert.Equal(new object[] { true, "1", "2", "2000" }, new[] { ((IList)Data["PilotUnlocked"])[1], Convert.ToString(((IList)Data["PilotUpgrades"])[1]), Saved("SelectedPilot"), Saved("TotalMedals") });
+            Assert.False(Get<SelectPilot>("SelectPilotPanel").pilotLocks[1].activeSelf);
             Call("SelectPilotPanel", "UpgradePilotNew");
             Assert.Equal(NoLevel, Popup);
         }
@@ -145,7 +147,22 @@ namespace Game.Tests
             Assert.All(Get<ChestPanel>("ChestPanel").chests, c => Assert.False(c.enabled));
             Back();
             Call("MainMenuUI", "SwitchPanel", "ChestPanel");
-            Assert.False(Menu.everyDayButton.activeSelf);
+            Assert.False(Menu.everyDayButton.activeSelf || Array.Exists(Get<ChestPanel>("ChestPanel").chests, c => c.enabled));
+
+            // A device with comma decimals reads the level table's factor 1.00 as 1.
+            Back();
+            Save("NextRewardOpen", "2000-01-01 00:00:00", "TotalMedals", "0");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Call("MainMenuUI", "SwitchPanel", "ChestPanel");
+                Call("ChestPanel", "SelectChest", 1);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            }
+            Assert.InRange(int.Parse(Saved("TotalMedals")), 100, 399);
         }
 
         [Fact]
@@ -185,6 +202,10 @@ namespace Game.Tests
             Assert.True(Menu.WatchVideoButton.activeSelf);
             Call("MainMenuUI", "WatchVideo");
             Assert.Equal("300", Saved("TotalMedals"));
+            // Pressed again before the next video has loaded: nothing, and the next video pays once.
+            Call("MainMenuUI", "WatchVideo", null, 2f);
+            Call("MainMenuUI", "WatchVideo");
+            Assert.Equal("600", Saved("TotalMedals"));
             MobileAds.FailLoads = true;
             Engine.RunFor(3f);
             MobileAds.FailLoads = false;
