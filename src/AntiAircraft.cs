@@ -26,11 +26,13 @@ public class AntiAircraft : MonoBehaviour {
     public Collider2D myCollider;
 
     Coroutine shooting;
+    int startHealth;
 
     void Awake() {
         // Needs an object tagged Player at Awake. The shooting loop ends once that transform is
         // destroyed.
         playerPosition = GameObject.FindWithTag("Player").GetComponent<Transform>();
+        startHealth = health;
     }
 
     void OnEnable() {
@@ -40,6 +42,8 @@ public class AntiAircraft : MonoBehaviour {
         feedbackText.text = string.Empty;
         myCollider.enabled = true;
         feedbackText.enabled = false;
+        // Each use from the pool starts at full health.
+        health = startHealth;
 
         // The handle is kept so a killing hit can stop this loop.
         shooting = StartCoroutine(CheckAndShoot());
@@ -64,6 +68,9 @@ public class AntiAircraft : MonoBehaviour {
             // Runs every 0.05 s. Atan2 gives the angle in radians from +x, converted to degrees
             // for the head's z rotation.
             yield return Yielders.Get(0.05f);
+            if(!playerPosition) {
+                yield break;
+            }
             Vector3 dir = playerPosition.position - transform.position;
             headTransform.rotation = Quaternion.Euler(new Vector3(0, 0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg));
         }
@@ -97,7 +104,7 @@ public class AntiAircraft : MonoBehaviour {
             }
 
             // On death, the collider and sprites go off at once and the score text shows for one
-            // second before pooling.
+            // second before pooling. The shot goes back to its pool either way.
             if(health <= 0) {
                 StopCoroutine(shooting);
                 for(int i = 0; i < myGun.Length; i++) {
@@ -114,7 +121,7 @@ public class AntiAircraft : MonoBehaviour {
                 baseSpriteRend.enabled = false;
                 headSpriteRend.enabled = false;
             }
-            else if(other.CompareTag("PlayerLaser")) {
+            if(other.CompareTag("PlayerLaser")) {
                 BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerBullet);
             }
             else if(other.CompareTag("PlayerMissile")) {

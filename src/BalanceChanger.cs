@@ -32,8 +32,8 @@ public class BalanceChanger : MonoBehaviour
         for (int i = 0; i < levels; i++)
         {
             reviveCost[i] = int.Parse(data_str[costColumn, i + 1]);
-            reviveMultCost[i] = float.Parse(data_str[multColumn, i + 1]);
-            playerPlaneHP[i] = float.Parse(data_str[hpColumn, i + 1]);
+            reviveMultCost[i] = float.Parse(data_str[multColumn, i + 1], System.Globalization.CultureInfo.InvariantCulture);
+            playerPlaneHP[i] = float.Parse(data_str[hpColumn, i + 1], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

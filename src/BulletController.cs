@@ -40,26 +40,26 @@ public class BulletController : MonoBehaviour
             return;
         }
 
-        // The object named ReturnObject is what goes back to the pool, not this bullet. This
+        // Touching the object named ReturnObject sends this bullet back to the pool. This
         // bullet's tag or name picks the pool. Names containing "Circle" pick CircleBullet, and
         // anything else picks EnemyBullet.
         if (other.name == "ReturnObject")
         {
             if (gameObject.tag == "PlayerLaser")
             {
-                BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerBullet);
+                BulletPoolManager.Instance.ReturnObject(gameObject, BulletPoolManager.BulletType.PlayerBullet);
             }
             else if (gameObject.tag == "PlayerMissile")
             {
-                BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerMissile);
+                BulletPoolManager.Instance.ReturnObject(gameObject, BulletPoolManager.BulletType.PlayerMissile);
             }
             else if(gameObject.name.Contains("Circle"))
             {
-                BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.CircleBullet);
+                BulletPoolManager.Instance.ReturnObject(gameObject, BulletPoolManager.BulletType.CircleBullet);
             }
             else
             {
-                BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.EnemyBullet);
+                BulletPoolManager.Instance.ReturnObject(gameObject, BulletPoolManager.BulletType.EnemyBullet);
             }
         }
     }

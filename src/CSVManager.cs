@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -88,27 +89,26 @@ public class CSVManager : MonoBehaviour {
     public float GetROF()
     {
         int index = CSVReader.GetIndexOfColumnByName(GameDataCSV, "boss_cannon_rof");
-        // float.Parse uses the current culture, so a device that uses a comma as its decimal
-        // separator may misread values like 0.5.
-        return float.Parse(GameDataCSV[index, _selectedLevelIndex]);
+        // The table's numbers use '.' whatever the device's culture.
+        return float.Parse(GameDataCSV[index, _selectedLevelIndex], CultureInfo.InvariantCulture);
     }
 
     public float GetROFMissles()
     {
         int index = CSVReader.GetIndexOfColumnByName(GameDataCSV, "boss_missile_rof");
-        return float.Parse(GameDataCSV[index, _selectedLevelIndex]);
+        return float.Parse(GameDataCSV[index, _selectedLevelIndex], CultureInfo.InvariantCulture);
     }
 
     public float GetResourceSpawnDelay()
     {
         int index = CSVReader.GetIndexOfColumnByName(GameDataCSV, "resource_spawn_delay");
-        return float.Parse(GameDataCSV[index, _selectedLevelIndex]);
+        return float.Parse(GameDataCSV[index, _selectedLevelIndex], CultureInfo.InvariantCulture);
     }
 
     public float GetResourcePercentage()
     {
         int index = CSVReader.GetIndexOfColumnByName(GameDataCSV, "resource_percentage");
-        return float.Parse(GameDataCSV[index, _selectedLevelIndex]);
+        return float.Parse(GameDataCSV[index, _selectedLevelIndex], CultureInfo.InvariantCulture);
     }
 
     #endregion

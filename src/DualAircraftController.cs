@@ -15,19 +15,23 @@ public class DualAircraftcontroller : MonoBehaviour
     Vector2 startPosition;
 
     Vector2 objectPos;
+    List<GameObject> planes = new List<GameObject>();
 
     void OnEnable()
     {
         // Remembered so that OnDisable can put the formation back where it started for its next
         // use.
         startPosition = this.gameObject.transform.position;
-        // Every enable adds a fresh plane at each slot, so re-enabling the object adds to the
-        // planes already attached.
+        // Every enable puts a fresh plane at each slot in place of the planes of its last use.
+        foreach (GameObject oldPlane in planes)
+            Destroy(oldPlane);
+        planes.Clear();
         for (int i = 0; i < planePositions.Count; i++)
         {
             GameObject currentPlane = Instantiate(plane);
             currentPlane.transform.parent = this.gameObject.transform;
             currentPlane.transform.position = planePositions[i].position;
+            planes.Add(currentPlane);
         }
         objectPos = zone.ReturnRandomPoint();
         StartCoroutine(MoveToPoint());

@@ -73,7 +73,8 @@ public class Enemy : EnemyBase
 										// This missile is deactivated right after the fetch and
 										// turned on again only once it has been placed at
 										// shotSpawn.
-										clone.SetActive(false);
+										if (clone != null)
+											clone.SetActive(false);
 										break;
 									case ShootingType.MissileType2:
 										clone = BulletPoolManager.Instance.GetObject(BulletPoolManager.BulletType.MissileType2);
@@ -183,7 +184,7 @@ public class Enemy : EnemyBase
 			transform.Find("Shadow").GetComponent<SpriteRenderer>().enabled = false;
 
 		myFeedbackText.enabled = true;
-		Instantiate(Explosion, transform.position, new Quaternion(transform.rotation.x, transform.rotation.y + Random.Range(-180, 180), transform.rotation.z, transform.rotation.w));
+		Instantiate(Explosion, transform.position, Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y + Random.Range(-180, 180), transform.eulerAngles.z));
 
 		GameUIController.Instance.UpdateScore(ScoreValue);
 

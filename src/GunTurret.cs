@@ -45,21 +45,6 @@ public class GunTurret : MonoBehaviour
 
     void OnEnable()
     {
-        // Guns whose grandparent is named "BOSS" take their rate of fire from the CSV, with
-        // missiles using a separate rate.
-        if(transform.parent.parent)
-            if(transform.parent.parent.name == "BOSS")
-            {
-                rateOfFire = CSVManager.Instance.GetROF();
-                if (bulletType == BulletPoolManager.BulletType.MissileType2)
-                    rateOfFire = CSVManager.Instance.GetROFMissles();
-            }
-
-        // Remembers the pooled bullet's own speed so each shot can be reset to it when bulletSpeed
-        // is zero.
-        if (BulletPoolManager.Instance && BulletPoolManager.Instance.GetObject(bulletType).GetComponent<BulletController>())
-            defaultBulletSpeed = BulletPoolManager.Instance.GetObject(bulletType).GetComponent<BulletController>().speed;
-
         if (OverrideSettings)
         {
             bulletType = OverrideSettings.bulletType;
@@ -81,6 +66,21 @@ public class GunTurret : MonoBehaviour
             randomRotation = OverrideSettings.randomRotation;
             maxRandomRotation = OverrideSettings.maxRandomRotation;
         }        
+
+        // Guns whose grandparent is named "BOSS" take their rate of fire from the CSV, with
+        // missiles (after any override) using a separate rate.
+        if(transform.parent.parent)
+            if(transform.parent.parent.name == "BOSS")
+            {
+                rateOfFire = CSVManager.Instance.GetROF();
+                if (bulletType == BulletPoolManager.BulletType.MissileType2)
+                    rateOfFire = CSVManager.Instance.GetROFMissles();
+            }
+
+        // Remembers the pooled bullet's own speed, of the bullet type after any override, so each
+        // shot can be reset to it when bulletSpeed is zero.
+        if (BulletPoolManager.Instance && BulletPoolManager.Instance.GetObject(bulletType).GetComponent<BulletController>())
+            defaultBulletSpeed = BulletPoolManager.Instance.GetObject(bulletType).GetComponent<BulletController>().speed;
         
         //Start the shooting coroutine only if rateOfFire is set
         if(rateOfFire != 0)

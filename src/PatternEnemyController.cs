@@ -22,16 +22,20 @@ public class PatternEnemyController : MonoBehaviour {
 		{
 			//for explosion
 			Instantiate(LaserGreenHit, transform.position, transform.rotation);
-			// Every player shot destroys this object, whether or not its health reached zero;
-			// score and the explosion are given only at zero.
+			// Each player shot takes one health and goes back to its pool; at zero the object gives
+			// its score and explosion and is destroyed.
 			if (health > 0)
 				health--;
 			if (health <= 0)
 			{
 				Instantiate(Explosion, transform.position, transform.rotation);
 				GameUIController.Instance.UpdateScore(ScoreValue);
+				Destroy(this.gameObject);
 			}
-			Destroy(this.gameObject);
+			if (other.CompareTag("PlayerLaser"))
+				BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerBullet);
+			else
+				BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerMissile);
 		}
 	}
 }

@@ -16,17 +16,17 @@ public class PlaneRotationController : MonoBehaviour
 
         targetAngle = transform.rotation.eulerAngles.z - 10;
         currentAngle = new Vector3(0, 0, targetAngle);
-        transform.Rotate(currentAngle);
+        transform.eulerAngles = currentAngle;
 
     }
 
     void RotatePlaneRight()
     {
 
-        // Rotate is relative, so this turns by z+10 degrees. A plane at 20 ends at 50.
+        // The angle is absolute, so this turns by 10 degrees. A plane at 20 ends at 30.
         targetAngle = transform.rotation.eulerAngles.z + 10;
         currentAngle = new Vector3(0, 0, targetAngle);
-        transform.Rotate(currentAngle);
+        transform.eulerAngles = currentAngle;
 
     }
 }

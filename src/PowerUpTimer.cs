@@ -12,7 +12,13 @@ public class PowerUpTimer : MonoBehaviour
     public float coolDownSpeed;
     public Image visibleTimer;
     public Button enableBTN;
-        
+    float baseCoolDownSpeed;
+
+    private void Awake()
+    {
+        baseCoolDownSpeed = coolDownSpeed;
+    }
+
     private void OnEnable()
     {
         // SelectedPilot is saved 1-based; less one it indexes both the upgrade list and the
@@ -26,8 +32,9 @@ public class PowerUpTimer : MonoBehaviour
         }
 
         Debug.Log("CooldownSpeen before upgrade - " + coolDownSpeed);
-        // The boost scales the drain step; a boost of 0.2 turns a 0.01 step into 0.012.
-        coolDownSpeed = coolDownSpeed + (coolDownSpeed * PilotBalance.pilotCdBoost[pilotPurchased, pilotUpgradeNos[pilotPurchased]]);
+        // The boost scales the inspector's drain step on each enable; a boost of 0.2 turns a 0.01
+        // step into 0.012.
+        coolDownSpeed = baseCoolDownSpeed + (baseCoolDownSpeed * PilotBalance.pilotCdBoost[pilotPurchased, pilotUpgradeNos[pilotPurchased]]);
         Debug.Log("CooldownSpeen afrer upgrade - " + coolDownSpeed);
 
         StartCoroutine(PowerTimer());

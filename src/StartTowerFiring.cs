@@ -15,10 +15,17 @@ public class StartTowerFiring : MonoBehaviour
     public int ScoreValue;
     public SpriteRenderer towerSprite;
     public List<Sprite> towerSprites;
+    int startHealth;
 
+    private void Awake()
+    {
+        startHealth = health;
+    }
 
     private void OnEnable()
     {
+        // Each use from the pool starts at full health.
+        health = startHealth;
         StartCoroutine(WaitNShowTower());
     }
 
@@ -66,12 +73,11 @@ public class StartTowerFiring : MonoBehaviour
             {
                 Instantiate(Explosion, transform.position, transform.rotation);
                 GameUIController.Instance.UpdateScore(ScoreValue);
-                // The shot that destroys the tower is not returned to the bullet pool, because the
-                // return calls sit in the else branches.
                 GameObjectPooling.Instance.ReturnObject(gameObject, GameObjectPooling.ObjectType.GroundEnemy);
             }
 
-            else if(other.CompareTag("PlayerLaser"))
+            // Every shot, the one that destroys the tower too, goes back to the bullet pool.
+            if(other.CompareTag("PlayerLaser"))
             {
                 BulletPoolManager.Instance.ReturnObject(other.gameObject, BulletPoolManager.BulletType.PlayerBullet);
             }

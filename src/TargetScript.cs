@@ -71,7 +71,10 @@ public class TargetScript : MonoBehaviour
         GameUIController.Instance.TargetMissedText.SetActive(true);
         gunShootBack.gunTrigger = true;
         post.gameObject.GetComponent<TargetCheckPost>().StopShoot();
-        PlayerController.Instance.bombingTarget = null;
+        // A target that AnimationSet locked was counted there; only its own lock is cleared.
+        bool locked = PlayerController.Instance.bombingTarget == transform;
+        if (locked)
+            PlayerController.Instance.bombingTarget = null;
         targetGothit = false;
         // The post is unparented before the target returns to the pool, so it stays in the scene.
         post.parent = transform.root.parent;
@@ -80,9 +83,9 @@ public class TargetScript : MonoBehaviour
         targetCollider.enabled = false;
         targetChildCollider.enabled = true;
         GameObjectPooling.Instance.ReturnObject(gameObject, GameObjectPooling.ObjectType.Target);
-        // totalTargets is lowered here and also in AnimationSet, so a target that locks and then
-        // times out lowers it twice.
-        GameObjectPooling.Instance.totalTargets--;
+        // totalTargets is lowered here unless AnimationSet lowered it, so each target lowers it once.
+        if (!locked)
+            GameObjectPooling.Instance.totalTargets--;
     }
 
     public void TargetMissed()
