@@ -31,8 +31,8 @@ public class AntiAircraft : MonoBehaviour {
     void Awake() {
         // Needs an object tagged Player at Awake. The shooting loop ends once that transform is
         // destroyed.
-        playerPosition = GameObject.FindWithTag("Player").GetComponent<Transform>();
         startHealth = health;
+        playerPosition = GameObject.FindWithTag("Player").GetComponent<Transform>();
     }
 
     void OnEnable() {
