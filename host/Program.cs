@@ -28,7 +28,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        // The level table's numbers use '.' decimals, which the scripts parse with the current culture.
+        // A fixed culture, so that texts and saved dates read the same on every machine.
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         int at = Array.IndexOf(args, "--data");
         string data = at >= 0 && at + 1 < args.Length ? args[at + 1] : Environment.GetEnvironmentVariable("GAME_DATA");

@@ -18,7 +18,7 @@ namespace Game.Tests
 
         static GameTest()
         {
-            // As the host: the level table's '.' decimals are parsed with the current culture.
+            // As the host: a fixed culture, so that texts and saved dates read the same on every machine.
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Scenes.Register();
         }
