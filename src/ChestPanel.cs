@@ -51,7 +51,7 @@ public class ChestPanel : MonoBehaviour
     public void ShakeChest()
     {
         // Shakes one random chest, and its OnComplete picks another, so shaking loops until DOKill
-        // in SelectChest.
+        // in SelectChest or in the next visit's PrepareChests.
         int i = Random.Range(0, 4);
       chests[i].transform.DOShakePosition(1f, 5f, 10, 0, false, true)
             .SetLoops(2, LoopType.Yoyo)
