@@ -110,64 +110,53 @@ public class BulletPoolManager : MonoBehaviour
     {
         if (type == BulletType.PlayerBullet)
         {
-            GameObject fetchObject = GrabObject(type, playerBulletPrefab, playerBulletPool);
-            return fetchObject;
+            return GrabObject(type, playerBulletPrefab, playerBulletPool);
         }
 
         if (type == BulletType.PlayerMissile)
         {
-            GameObject fetchObject = GrabObject(type, playerMissilePrefab, playerMissilePool);
-            return fetchObject;
+            return GrabObject(type, playerMissilePrefab, playerMissilePool);
         }
 
         if (type == BulletType.EnemyBullet)
         {
-            GameObject fetchObject = GrabObject(type, enemyBulletPrefab, enemyBulletPool);
-            return fetchObject;
+            return GrabObject(type, enemyBulletPrefab, enemyBulletPool);
         }
 
         if (type == BulletType.MissileType1)
         {
-            GameObject fetchObject = GrabObject(type, missileTyp1Prefab, missileTyp1Pool);
-            return fetchObject;
+            return GrabObject(type, missileTyp1Prefab, missileTyp1Pool);
         }
 
         if (type == BulletType.MissileType2)
         {
-            GameObject fetchObject = GrabObject(type, missileTyp2Prefab, missileTyp2Pool);
-            return fetchObject;
+            return GrabObject(type, missileTyp2Prefab, missileTyp2Pool);
         }
 
         if (type == BulletType.MissileType3)
         {
-            GameObject fetchObject = GrabObject(type, missileTyp3Prefab, missileTyp3Pool);
-            return fetchObject;
+            return GrabObject(type, missileTyp3Prefab, missileTyp3Pool);
         }
         if (type == BulletType.CircleBulletType1)
         {
-            GameObject fetchObject = GrabObject(type, circleBulletType1Prefab, circleBulletType1Pool);
-            return fetchObject;
+            return GrabObject(type, circleBulletType1Prefab, circleBulletType1Pool);
         }
         if (type == BulletType.CircleBulletType2)
         {
-            GameObject fetchObject = GrabObject(type, circleBulletType2Prefab, circleBulletType2Pool);
-            return fetchObject;
+            return GrabObject(type, circleBulletType2Prefab, circleBulletType2Pool);
         }
         if (type == BulletType.PlayerTargetMissile)
         {
-            GameObject fetchObject = GrabObject(type, playerTargetMissilePrefab, playerTargetMissilePool);
-            return fetchObject;
+            return GrabObject(type, playerTargetMissilePrefab, playerTargetMissilePool);
         }
 
         if (type == BulletType.PlayerLongBullet)
         {
-            GameObject fetchObject = GrabObject(type, playerLongBulletPrefab, playerLongBulletPoll);
-            return fetchObject;
+            return GrabObject(type, playerLongBulletPrefab, playerLongBulletPoll);
         }
         if(type == BulletType.CircleBullet)
         {
-            GameObject fetchObject = GrabObject(type, circleBulletPrefab, circleBulletPool);
-            return fetchObject;
+            return GrabObject(type, circleBulletPrefab, circleBulletPool);
         }
         return null;
     }
