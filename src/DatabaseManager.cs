@@ -131,7 +131,7 @@ public class DatabaseManager : MonoBehaviour
     public void SaveValue(string key, string value)
     {
         playerDataDictionary[key] = value;
-        string itemsAsString = (string)MiniJSON.Json.Serialize(playerDataDictionary);
+        string itemsAsString = MiniJSON.Json.Serialize(playerDataDictionary);
 
         SaveData(playerDataKey, itemsAsString);
     }
