@@ -81,24 +81,24 @@ public class DatabaseManager : MonoBehaviour
 
     void LoadGameData()
     {
-        string playerDatasAsString = string.Empty;
+        string gameDataAsString = string.Empty;
 
         TextAsset asset = (TextAsset)Resources.Load("DataLists/GameDataList", typeof(TextAsset));
-        playerDatasAsString = asset.text; //this is the content as string
+        gameDataAsString = asset.text; //this is the content as string
 
-        gameDataDictionary = (IDictionary)MiniJSON.Json.Deserialize(playerDatasAsString);
+        gameDataDictionary = (IDictionary)MiniJSON.Json.Deserialize(gameDataAsString);
 
     }
 
     void LoadEnemyData()
     {
-        string playerDatasAsString = string.Empty;
+        string enemyDataAsString = string.Empty;
 
 
         TextAsset asset = (TextAsset)Resources.Load("DataLists/EnemyDataList", typeof(TextAsset));
-        playerDatasAsString = asset.text; //this is the content as string
+        enemyDataAsString = asset.text; //this is the content as string
 
-        enemyDataDictionary = (IDictionary)MiniJSON.Json.Deserialize(playerDatasAsString);
+        enemyDataDictionary = (IDictionary)MiniJSON.Json.Deserialize(enemyDataAsString);
     }
 
     public void CreateDefaultPlayerDetails()
