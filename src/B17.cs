@@ -56,9 +56,9 @@ public class B17 : MonoBehaviour
         yield return Yielders.Get(1f);//wait for camera to stabilize at end position
 
         // Guns fire only after this wait, and the flag is never cleared here.
-        foreach(var a in gunsB17)
+        foreach(var gun in gunsB17)
         {
-            a.gunTrigger = true;
+            gun.gunTrigger = true;
         }
     }
 

@@ -146,8 +146,8 @@ public class BossFighter : MonoBehaviour
                 health--;
                 // Example: total 100, health 40 gives an x scale of 0.08.
                 fillSprite.localScale = new Vector3(((0.2f * health) / bossTotalHealth), 0.01f, 1);
-                var v = bossTotalHealth - health;
-                var percent = (v / bossTotalHealth) * 100;
+                var lostHealth = bossTotalHealth - health;
+                var percent = (lostHealth / bossTotalHealth) * 100;
                 
                 // Example: total 100, health 55 gives 45 percent and the Medium pattern; health 30
                 // gives 70 percent and Low. A value of exactly 30 or 60 changes nothing.

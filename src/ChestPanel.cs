@@ -139,8 +139,8 @@ public class ChestPanel : MonoBehaviour
 		db = int.Parse((string)DatabaseManager.Instance.playerDataDictionary ["DBCount"]);
 		agm = int.Parse((string)DatabaseManager.Instance.playerDataDictionary ["AGMCount"]);
 		// Picks one of three power-ups (0 to 2) and grants 1 to 3 of it.
-		int rand2 = Random.Range (0, 3);
-		switch (rand2) 
+		int powerUpPick = Random.Range (0, 3);
+		switch (powerUpPick) 
 		{
 		case 0:
 			int r = Random.Range (1, 4);
