@@ -233,18 +233,18 @@ public class Enemy : EnemyBase
 
 	}
 
-	private void PickupPowerup(List<GameObject> Pools)
+	private void PickupPowerup(List<GameObject> pool)
 	{
 		// An empty pool means no drop. The chosen item is removed from the list so it cannot be
 		// handed out twice.
-		if (Pools.Count > 0)
+		if (pool.Count > 0)
 		{
-			int i = Random.Range(0, Pools.Count);
-			GameObject systemRef = Pools[i];
-			Pools.RemoveAt(i);
-			systemRef.transform.position = this.gameObject.transform.position;
-			systemRef.SetActive(true);
-			Debug.Log(systemRef.name + "Resources name");
+			int i = Random.Range(0, pool.Count);
+			GameObject dropItem = pool[i];
+			pool.RemoveAt(i);
+			dropItem.transform.position = this.gameObject.transform.position;
+			dropItem.SetActive(true);
+			Debug.Log(dropItem.name + "Resources name");
 		}
 	}
 
