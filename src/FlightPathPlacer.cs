@@ -21,7 +21,7 @@ public class FlightPathPlacer : MonoBehaviour
     [HideInInspector]
     public List<GameObject> allPlanes;
     int totalplanes;
-    int generatedPlanecount;
+    int finishedPlaneCount;
     Sprite planeSkin;
     bool arePlanesThere;
     public Transform planeHolder;
@@ -50,19 +50,19 @@ public class FlightPathPlacer : MonoBehaviour
     {
         // Unity's == reports destroyed objects as null, so this counts the planes that have
         // finished their path.
-        generatedPlanecount = 0;
+        finishedPlaneCount = 0;
         
-        foreach (var a in allPlanes)
+        foreach (var spawnedPlane in allPlanes)
         {
-            if (a == null)
+            if (spawnedPlane == null)
             {
-                generatedPlanecount++;
+                finishedPlaneCount++;
             }
         }
 
         // Once every entry is null, the pattern turns itself off and clears the pool's pattern
         // flag.
-        if (arePlanesThere && generatedPlanecount >= allPlanes.Count)
+        if (arePlanesThere && finishedPlaneCount >= allPlanes.Count)
         {
             this.gameObject.SetActive(false);
             GameObjectPooling.Instance.isPatternActive = false;
@@ -74,10 +74,10 @@ public class FlightPathPlacer : MonoBehaviour
     /// </summary>
     IEnumerator CreateGap()
     {  
-        foreach (var planes in allPlanes)
+        foreach (var waitingPlane in allPlanes)
         {   
             yield return Yielders.Get(planeGap);
-            planes.SetActive(true);
+            waitingPlane.SetActive(true);
         }
         yield return Yielders.Get(0);
     }
@@ -89,33 +89,33 @@ public class FlightPathPlacer : MonoBehaviour
     {
 
         int min = 0;
-        int max = 0;
+        int skinIndex = 0;
 
         if (planetype != PlanePlacerType.BigPlane)
         {
             
             // Small planes roll 2..noOfPlanes and big planes roll 1..noOfPlanes. The int
             // Random.Range excludes its max, hence the +1. For example, noOfPlanes 4 with small
-            // planes gives 2, 3 or 4. max is used only as the skin index.
+            // planes gives 2, 3 or 4. skinIndex only picks the plane skin.
             min = 2;
-            max = 1;
-            planeSkin = GameObjectPooling.Instance.planeSkinPool[max];
+            skinIndex = 1;
+            planeSkin = GameObjectPooling.Instance.planeSkinPool[skinIndex];
             noOfPlanes = Random.Range(min, noOfPlanes + 1);
         }
         else
         {
             
             min = 1;
-            max = 0;
-            planeSkin = GameObjectPooling.Instance.planeSkinPool[max];
+            skinIndex = 0;
+            planeSkin = GameObjectPooling.Instance.planeSkinPool[skinIndex];
             noOfPlanes = Random.Range(min, noOfPlanes + 1);
         }
 
 
         // The skin is set on the prefabs, so every copy made below inherits it.
-        foreach (var a in plane)
+        foreach (var prefab in plane)
         {
-            a.GetComponent<Enemy>().myRenderer.sprite = planeSkin;
+            prefab.GetComponent<Enemy>().myRenderer.sprite = planeSkin;
         }
 
         // Each round clones every prefab once. Rounds with even j (0, 2, ...) are set to drop a
