@@ -60,10 +60,10 @@ public class GameTutorial : MonoBehaviour
         }
     }
 
-    void PanelSwitch(bool type1, bool type2, bool type3)
+    void PanelSwitch(bool showPlayer, bool showPowerUp, bool showResources)
     {
-        panelPlayer.SetActive(type1);
-        panelPowerUp.SetActive(type2);
-        panelResources.SetActive(type3);
+        panelPlayer.SetActive(showPlayer);
+        panelPowerUp.SetActive(showPowerUp);
+        panelResources.SetActive(showResources);
     }
 }
