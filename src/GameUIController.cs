@@ -629,8 +629,8 @@ public class GameUIController : MonoBehaviour
     /// </summary>
     IEnumerator CheckRewardedAd()
     {
-        int checkError = 0;
-        while (checkError < 30)
+        int checksDone = 0;
+        while (checksDone < 30)
         {
             if (AdManager.Instance.IsRewardedVideoCached())
             {
@@ -648,7 +648,7 @@ public class GameUIController : MonoBehaviour
                 }
             }
             yield return Yielders.Get(1);
-            checkError++;
+            checksDone++;
         }
     }
 
