@@ -14,7 +14,7 @@ public class DualAircraftcontroller : MonoBehaviour
     public GameObject plane;
     Vector2 startPosition;
 
-    Vector2 objectPos;
+    Vector2 destination;
     List<GameObject> planes = new List<GameObject>();
 
     void OnEnable()
@@ -33,7 +33,7 @@ public class DualAircraftcontroller : MonoBehaviour
             currentPlane.transform.position = planePositions[i].position;
             planes.Add(currentPlane);
         }
-        objectPos = zone.ReturnRandomPoint();
+        destination = zone.ReturnRandomPoint();
         StartCoroutine(MoveToPoint());
     }
 
@@ -43,7 +43,7 @@ public class DualAircraftcontroller : MonoBehaviour
         {
             // The rotation subtracts 90 degrees because the sprite faces up along local y, not
             // along x.
-            Vector3 endPosition = new Vector3(objectPos.x, objectPos.y, 0f), dir = endPosition - transform.position;
+            Vector3 endPosition = new Vector3(destination.x, destination.y, 0f), dir = endPosition - transform.position;
 
             transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90));
             // Moves 5 units per second toward a single point chosen at enable; after reaching it,
