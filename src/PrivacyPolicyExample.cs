@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PrivacyPolicyExample : MonoBehaviour {
 
-	bool brik;
+	bool policyClosed;
 
 	private void Awake()
     {
@@ -18,7 +18,7 @@ public class PrivacyPolicyExample : MonoBehaviour {
 	// Use this for initialization
 	IEnumerator Start () {
 		
-		while(!brik)
+		while(!policyClosed)
 		{
 			yield return null;
 			Debug.Log("wating for policy");
@@ -36,6 +36,6 @@ public class PrivacyPolicyExample : MonoBehaviour {
     {
 		// Unsubscribes after the first close, so it runs only once; the flag lets Start continue.
 		MIVEFEN.Other.Info.PrivacyPolicy.onClosed -= OnClose;
-		brik = true;
+		policyClosed = true;
     }
 }
