@@ -23,7 +23,7 @@ public class PowerUpTimer : MonoBehaviour
     {
         // SelectedPilot is saved 1-based; less one it indexes both the upgrade list and the
         // cooldown boost table, so it must be between 0 and 4.
-        int pilotPurchased = int.Parse(DatabaseManager.Instance.playerDataDictionary["SelectedPilot"] as string) - 1;
+        int selectedPilot = int.Parse(DatabaseManager.Instance.playerDataDictionary["SelectedPilot"] as string) - 1;
         IList pilotUpgrades = (IList)DatabaseManager.Instance.playerDataDictionary["PilotUpgrades"];        
         int[] pilotUpgradeNos = new int[5];
         for (int i = 0; i < 5; i++)
@@ -34,7 +34,7 @@ public class PowerUpTimer : MonoBehaviour
         Debug.Log("CooldownSpeen before upgrade - " + coolDownSpeed);
         // The boost scales the inspector's drain step on each enable; a boost of 0.2 turns a 0.01
         // step into 0.012.
-        coolDownSpeed = baseCoolDownSpeed + (baseCoolDownSpeed * PilotBalance.pilotCdBoost[pilotPurchased, pilotUpgradeNos[pilotPurchased]]);
+        coolDownSpeed = baseCoolDownSpeed + (baseCoolDownSpeed * PilotBalance.pilotCdBoost[selectedPilot, pilotUpgradeNos[selectedPilot]]);
         Debug.Log("CooldownSpeen afrer upgrade - " + coolDownSpeed);
 
         StartCoroutine(PowerTimer());
