@@ -91,8 +91,8 @@ public class SelectPilot : MonoBehaviour
         // Assumes five pilots, and that every array and saved list here has at least five entries.
         for (int i = 0; i < 5; i++)
         {
-            bool isTrue = bool.Parse(System.Convert.ToString(pilotUnlockedSave[i]));
-            if (isTrue)
+            bool isUnlocked = bool.Parse(System.Convert.ToString(pilotUnlockedSave[i]));
+            if (isUnlocked)
             {
                 pilotLocks[i].SetActive(false);
                 btn_pilotLvlReq[i].gameObject.SetActive(false);
@@ -129,10 +129,10 @@ public class SelectPilot : MonoBehaviour
 
         totalMedals = int.Parse((string)DatabaseManager.Instance.playerDataDictionary["TotalMedals"]);
 
-        bool isTrue = bool.Parse(System.Convert.ToString(pilotUnlockedSave[pilotNumber]));
+        bool isUnlocked = bool.Parse(System.Convert.ToString(pilotUnlockedSave[pilotNumber]));
 
 
-        if (isTrue)
+        if (isUnlocked)
         {
             //Stuff to do if pilot unlocked
 
