@@ -77,12 +77,12 @@ public class ReviveNPlay : MonoBehaviour
         }
     }
 
-    private void ReviveAfterVideoAdAndDestroyCaller(bool data)
+    private void ReviveAfterVideoAdAndDestroyCaller(bool rewardEarned)
     {
         raycaster.enabled = true;
         MIVEFEN.Ads.AdManagerBase<AdManager>.RewardedVideoClosedEvent -= ReviveAfterVideoAdAndDestroyCaller;
         // A closed video that did not complete its reward gives back input but does not revive.
-        if (!data) return;
+        if (!rewardEarned) return;
 
         Revive();
         _watchAdButtonToDisable.SetActive(false);
