@@ -162,8 +162,7 @@ public class SelectPilot : MonoBehaviour
                 // next rank.
                 if (dogTagLevel < PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))])  //not enough level to upgrage
                 {
-                    string s = PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))].ToString();
-                    lvlMoneyTexts[0].text = "LEVEL - " + (s);
+                    lvlMoneyTexts[0].text = "LEVEL - " + PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))].ToString();
                     // Sprite 0 marks an unmet requirement and keeps its button clickable; sprite 1
                     // marks a met one and disables the button.
                     lvlMoneyImages[0].sprite = lvlMoneySprites[0];         //button with warning sign
