@@ -91,8 +91,8 @@ public class SelectPilot : MonoBehaviour
         // Assumes five pilots, and that every array and saved list here has at least five entries.
         for (int i = 0; i < 5; i++)
         {
-            bool isTrue = bool.Parse(System.Convert.ToString(pilotUnlockedSave[i]));
-            if (isTrue)
+            bool isUnlocked = bool.Parse(System.Convert.ToString(pilotUnlockedSave[i]));
+            if (isUnlocked)
             {
                 pilotLocks[i].SetActive(false);
                 btn_pilotLvlReq[i].gameObject.SetActive(false);
@@ -129,10 +129,10 @@ public class SelectPilot : MonoBehaviour
 
         totalMedals = int.Parse((string)DatabaseManager.Instance.playerDataDictionary["TotalMedals"]);
 
-        bool isTrue = bool.Parse(System.Convert.ToString(pilotUnlockedSave[pilotNumber]));
+        bool isUnlocked = bool.Parse(System.Convert.ToString(pilotUnlockedSave[pilotNumber]));
 
 
-        if (isTrue)
+        if (isUnlocked)
         {
             //Stuff to do if pilot unlocked
 
@@ -162,8 +162,7 @@ public class SelectPilot : MonoBehaviour
                 // next rank.
                 if (dogTagLevel < PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))])  //not enough level to upgrage
                 {
-                    string s = PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))].ToString();
-                    lvlMoneyTexts[0].text = "LEVEL - " + (s);
+                    lvlMoneyTexts[0].text = "LEVEL - " + PilotBalance.pilotUpgradeLevelRequirement[pilotNumber, int.Parse(System.Convert.ToString(pilotUpgrades[pilotNumber]))].ToString();
                     // Sprite 0 marks an unmet requirement and keeps its button clickable; sprite 1
                     // marks a met one and disables the button.
                     lvlMoneyImages[0].sprite = lvlMoneySprites[0];         //button with warning sign
