@@ -23,7 +23,7 @@ public class StorePanelController : MonoBehaviour
     private void OnEnable()
     {
         IList pilotsUnlocked = (IList)DatabaseManager.Instance.playerDataDictionary["PilotUnlocked"];
-        bool check = true;
+        bool allPilotsUnlocked = true;
 
         // The overlay shows only if every entry in PilotUnlocked parses as true; an empty list
         // counts as all unlocked.
@@ -31,10 +31,10 @@ public class StorePanelController : MonoBehaviour
         {
             if (!(bool.Parse(System.Convert.ToString(pilotsUnlocked[i]))))
             {
-                check = false;
+                allPilotsUnlocked = false;
             }
         }
-        if (check)
+        if (allPilotsUnlocked)
         {
             pilotsUnlockedOverlay.SetActive(true);
         }
@@ -74,9 +74,9 @@ public class StorePanelController : MonoBehaviour
     /// <summary>
     /// 1 = pilots, 2 = power-ups, 3 = medal bundles; any other value leaves the tabs as they are.
     /// </summary>
-    public void SwitchTogglePanel(int panelName)
+    public void SwitchTogglePanel(int panelNumber)
     {
-        switch (panelName)
+        switch (panelNumber)
         {
             case 1:
                 pilotPanel.SetActive(true);
@@ -200,10 +200,10 @@ public class StorePanelController : MonoBehaviour
     {
         AddMadels(-powerCost);
 
-        int currentB17Madel = int.Parse((string)DatabaseManager.Instance.playerDataDictionary["B-17Count"]);
-        currentB17Madel += 3;
-        bSeventeenText.text = "x" + currentB17Madel.ToString();
-        DatabaseManager.Instance.SaveValue("B-17Count", currentB17Madel.ToString());
+        int currentB17s = int.Parse((string)DatabaseManager.Instance.playerDataDictionary["B-17Count"]);
+        currentB17s += 3;
+        bSeventeenText.text = "x" + currentB17s.ToString();
+        DatabaseManager.Instance.SaveValue("B-17Count", currentB17s.ToString());
         MainMenuUIController.Instance.UpdateMedalsCount(powerCost);
     }
 

@@ -67,9 +67,9 @@ public class TopPanel : MonoBehaviour
 		{
 			// Integer division truncates to whole percent, e.g. 37 of 120 gives 30, so the bar
 			// shows 0.30, not 0.308.
-			int temp = (dogTagValue * 100) / (maxDogTagValue);
-			dogTagMeterFillBar.fillAmount = 1f * temp / 100.0f;
-			fullDogTagMeterFillBar.fillAmount = 1f * temp / 100.0f;
+			int percent = (dogTagValue * 100) / (maxDogTagValue);
+			dogTagMeterFillBar.fillAmount = 1f * percent / 100.0f;
+			fullDogTagMeterFillBar.fillAmount = 1f * percent / 100.0f;
 		}
 		int madels = int.Parse ((string)DatabaseManager.Instance.playerDataDictionary ["TotalMedals"]);
 		madelCountText.text = madels.ToString();
