@@ -15,7 +15,6 @@ public class Zone : MonoBehaviour
         float a = Random.Range(.1f, .9f);
         float b = Random.Range(.1f, .9f);
 
-        Vector3 p = new Vector3(points[0].position.x + (points[3].position.x - points[0].position.x) * a, points[1].position.y + (points[0].position.y - points[1].position.y) * b);
-        return p;
+        return new Vector3(points[0].position.x + (points[3].position.x - points[0].position.x) * a, points[1].position.y + (points[0].position.y - points[1].position.y) * b);
     }
 }
