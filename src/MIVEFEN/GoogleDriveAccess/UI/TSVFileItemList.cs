@@ -46,7 +46,7 @@ namespace MIVEFEN.GoogleDriveAccess.UI
 
             foreach (var tsv in fileList)
             {
-                RectTransform rect = Instantiate(listPrefab) as RectTransform;
+                RectTransform rect = Instantiate(listPrefab);
                 // false keeps the prefab's local layout instead of its world position.
                 rect.SetParent(anchor, false);
                 var tsvItem = rect.GetComponent<TSVFileItem>();
