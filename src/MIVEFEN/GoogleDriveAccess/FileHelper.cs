@@ -62,12 +62,12 @@ namespace MIVEFEN.GoogleDriveAccess
                 }
                 // Tab indent, one per level; the writer is closed before reading the StringWriter
                 // so all output is flushed.
-                XmlTextWriter alfXmlWriter = new XmlTextWriter(stringWriter);
-                alfXmlWriter.Formatting = Formatting.Indented;
-                alfXmlWriter.Indentation = 1;
-                alfXmlWriter.IndentChar = '\t';
-                serializer.Serialize(alfXmlWriter, serializableObject);
-                alfXmlWriter.Close();
+                XmlTextWriter xmlWriter = new XmlTextWriter(stringWriter);
+                xmlWriter.Formatting = Formatting.Indented;
+                xmlWriter.Indentation = 1;
+                xmlWriter.IndentChar = '\t';
+                serializer.Serialize(xmlWriter, serializableObject);
+                xmlWriter.Close();
                 returnText = stringWriter.ToString();
             }
             return returnText;
@@ -79,10 +79,10 @@ namespace MIVEFEN.GoogleDriveAccess
         /// </summary>
         public static void XMLFileFromObject<T>(string path, T serializableObject, Type[] extraTypes = null)
         {
-            DirectoryInfo fileDriInfo = new DirectoryInfo(System.IO.Path.GetDirectoryName(path));
-            if (!fileDriInfo.Exists)
+            DirectoryInfo directoryInfo = new DirectoryInfo(System.IO.Path.GetDirectoryName(path));
+            if (!directoryInfo.Exists)
             {
-                fileDriInfo.Create();
+                directoryInfo.Create();
             }
             if (!System.IO.File.Exists(path))
             {

@@ -31,11 +31,11 @@ namespace MIVEFEN.GoogleDriveAccess {
 
             // The name is the type's full name followed by a running counter, so the suffixes go
             // 0, 1, 2 and so on.
-            GameObject rekObj = new GameObject(typeof(T).ToString() + lastId.ToString());
-            rekObj.transform.parent = transform;
+            GameObject requestObject = new GameObject(typeof(T).ToString() + lastId.ToString());
+            requestObject.transform.parent = transform;
             lastId++;
             
-            Request request = rekObj.AddComponent<T>();
+            Request request = requestObject.AddComponent<T>();
             activeRequests.Add(request);
             // The wrappers remove and destroy the request before the caller's callback runs.
             request.Get(url, (result) => OnRequestCompleted(request, OnComplete, result), (error) => OnRequestFailed(request, OnFailure, error), OnProgressChange);

@@ -249,12 +249,12 @@ namespace MIVEFEN.GoogleDriveAccess {
 		private string GetResourcesTSVPath(string internalName) {
 			string editorPath = GetTSVPath(internalName, false);
 
-			int lastS = editorPath.LastIndexOf("Resources/") + "Resources/".Length;
-			int length = editorPath.Length - lastS;
+			int relativeStart = editorPath.LastIndexOf("Resources/") + "Resources/".Length;
+			int length = editorPath.Length - relativeStart;
 			if(editorPath.EndsWith(TSVFileExtension)) {
 				length -= TSVFileExtension.Length;
 			}
-			editorPath = editorPath.Substring(lastS, length);
+			editorPath = editorPath.Substring(relativeStart, length);
 			return editorPath;
 		}
 
