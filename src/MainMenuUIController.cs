@@ -76,13 +76,13 @@ public class MainMenuUIController : MonoBehaviour
         int _grandTotal = int.Parse(DatabaseManager.Instance.playerDataDictionary["GrandTotalScore"] as string);
         int _lastGrandTotal = int.Parse(DatabaseManager.Instance.playerDataDictionary["LastGrandTotalScore"] as string);
         int _rated = int.Parse(DatabaseManager.Instance.playerDataDictionary["RateUs"] as string);
-        int _newGameStared = int.Parse(DatabaseManager.Instance.playerDataDictionary["NoOfGames"] as string);
+        int _gamesPlayed = int.Parse(DatabaseManager.Instance.playerDataDictionary["NoOfGames"] as string);
 
         // The game count goes up first; if the player has not rated and 8 or more games had been
         // played, it is reset to 0.
-        DatabaseManager.Instance.SaveValue("NoOfGames", (_newGameStared + 1).ToString());
+        DatabaseManager.Instance.SaveValue("NoOfGames", (_gamesPlayed + 1).ToString());
 
-        if (_rated == 0 && _newGameStared >= 8)
+        if (_rated == 0 && _gamesPlayed >= 8)
         {
             DatabaseManager.Instance.SaveValue("NoOfGames", "0");
         }
