@@ -31,7 +31,7 @@ public class BulletController : MonoBehaviour
             if (Explosion)
             {
                 // The effect is parented to this bullet's parent, not to the target.
-                GameObject gb = Instantiate(Explosion, transform.position, transform.rotation, transform.parent);
+                Instantiate(Explosion, transform.position, transform.rotation, transform.parent);
             }
         }
 
